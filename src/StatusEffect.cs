@@ -1,0 +1,99 @@
+using UnityEngine;
+
+public class StatusEffect : MonoBehaviour {
+	
+	public string type;
+	public int duration;
+    private float amountf;
+
+    private float percent;
+
+	private bool initialized;
+
+	private float _con;
+
+    public Enemy enemy = null;
+    public Player player = null;
+
+
+	void Awake(){
+        enemy = GetComponent<Enemy>();
+        player = GetComponent<Player>();
+	}
+
+	void Update () {
+        if (!initialized)
+        {
+            return;
+        }
+
+        // A duration of -1 means the effect lasts until it is cancelled.
+        if (duration != -1)
+        {
+            _con = _con - Time.deltaTime;
+            if (_con <= 0)
+            {
+                CancelEffect();
+            }
+        }
+	}
+	
+	public void Init(string t, int dur, int amti = 0, float amtf = 0){		
+		initialized = true;
+		type = t;
+        amountf = amtf;
+		duration = dur;
+		// The countdown runs in seconds, starting from the whole-number duration.
+		_con = duration;
+		
+		switch (t){
+		case "slow":
+
+            // Only enemies are slowed. On a player, the effect simply runs out.
+            if (enemy != null)
+                FxSlow(true);
+            else
+            {
+            }
+
+			break;
+		}
+	}
+	
+	public void CancelEffect(){
+		initialized = false;
+		switch(type){
+		case "slow":
+
+            if (enemy != null)
+                FxSlow(false);
+
+			break;
+		}
+        // Removes only this component, not the game object.
+        Destroy(this);
+	}
+
+    void FxSlow(bool apply)
+    {
+        if (amountf != 0)
+        {
+            if (apply)
+            {
+                // Saves the amount taken away so the same amount is added back. For example, speed
+                // 4 with amount 0.25 takes away 1.
+                percent = enemy.MoveSpeed * amountf;
+                enemy.MoveSpeed -= percent;
+            }
+            else
+                enemy.MoveSpeed += percent;
+        }
+        else
+        {
+            if (apply)
+                enemy.MoveSpeed -= amountf;
+            else
+                enemy.MoveSpeed += amountf;
+        }
+    }
+}
