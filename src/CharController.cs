@@ -11,6 +11,7 @@ public class CharController : MonoBehaviour {
 	public static string 	heroDescription;
 	public static int 		heroSkill1Id;
 	public static int 		heroSkill2Id;
+	public static class EventTriggerCode { public const int HIT = (int) FxTrigger.FxCode.Attacked, DEATH = (int) FxTrigger.FxCode.Death; }	// as the hero sends them
 	/// <summary>
 	/// Experience is only added while a hero is below this level.
 	/// </summary>

@@ -43,14 +43,13 @@ public class EnemyGiant : Enemy {
 	}
 	
 	/// <summary>
-	/// If the unit was killed while down, stunned stays true and the routine ends without reviving
-	/// it.
+	/// If the unit was killed while down, the routine ends without reviving it.
 	/// </summary>
 	private IEnumerator KnockDownRoutine(int knockTime) {
 		AllowAction=false;
 		AnimateKnocked(true);
 		yield return new WaitForSeconds(knockTime);
-		if (stunned) {
+		if (dead) {
 			yield break;
 		}
 		AnimateKnocked(false);

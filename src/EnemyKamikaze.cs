@@ -45,7 +45,7 @@ public class EnemyKamikaze : Enemy {
 		AllowAction=false;
 		AnimateKnocked(true);
 		yield return new WaitForSeconds(knockTime);
-		if (stunned) {
+		if (dead) {
 			yield break;
 		}
 		AnimateKnocked(false);

@@ -5,6 +5,7 @@ using UnityEngine;
 /// a single child instance.
 /// </summary>
 public class FxTrigger : MonoBehaviour {
+	public enum FxCode { Attack = 1, AttackCollide = 2, Attacked = 3, Skill1 = 4, Skill2 = 5, Death = 6 }	// the hero's events to its onTriggerEvent
 	
 	public GameObject attackPrefab;
 	public GameObject chargePrefab;

@@ -64,8 +64,6 @@ public class GUIController : MonoBehaviour {
 
 	public Transform 	bagItems;
 
-	[HideInInspector] public bool	tutorialActive = false;
-
 	public UISprite[]	sprs_Status;
 
 	public GameObject	prefabFloatingBar;
@@ -122,7 +120,7 @@ public class GUIController : MonoBehaviour {
 	public void SetupSkillStatus() {
 		// While the tutorial runs, both skill buttons stay visible regardless of the saved unlock
 		// state.
-		if(tutorialActive) return;
+		if(game.tutorialActive) return;
 
 		int skillStatus1 = PlayerPrefs.GetInt( PrefsKeys.Skill1StatusByHero(CharController.heroId.ToString()) );
 		int skillStatus2 = PlayerPrefs.GetInt( PrefsKeys.Skill2StatusByHero(CharController.heroId.ToString()) );

@@ -26,6 +26,7 @@ public class GameController : MonoBehaviour {
 
 	public delegate void EventTriggerCallback (GameObject obj, int eventCode);
 	public EventTriggerCallback	onTriggerEvent;
+	public static class EventTriggerCode { public const int PAUSE = 1, SKILL2_USE = 2; }	// codes sent: 1 at the level start, 2 on a win
 	private InputHandler 		inputHandler;
 	private WaveHandler 		waveHandler;
 	private TrapHandler 		trapHandler;

@@ -68,7 +68,7 @@ public class SpikedTrapBehaviour : TrapBehaviour
 				AchieveTrapKill(AProperties.spikedFloor);
 
 				// Goblin kills also add to the goblin-specific spiked floor counter.
-				if(a.myType == Enemy.EnemyType.Goblin)
+				if(a.myType == Enemy.EnemyType.goblin)
 					AchieveTrapKill(AProperties.spikedFloor, 1, AProperties.goblins);
 			}
 		}

@@ -54,6 +54,7 @@ public class TutorialLevel2 : MonoBehaviour {
 	public void CallbackGameController(GameObject obj, int eventCode) {
 		switch(eventCode) {
 		case GameController.EventTriggerCode.PAUSE:
+			game.player.onTriggerEvent = CallbackPlayer;
 			break;
 		case GameController.EventTriggerCode.SKILL2_USE:
 			//	Listo para registrar la activacion de habilidad en caso de que no exista.

@@ -33,6 +33,7 @@ public class WaveHandler : MonoBehaviour
 
 	public EventTriggerCallback onTriggerEvent;
 	public delegate void EventTriggerCallback(GameObject obj, int eventCode);
+	public static class EventTriggerCode { public const int NEXT_WAVE = 2, END_WAVE = 3; }	// codes sent: 1 enemy spawned, 2 wave start, 3 subwave start
 
 	private InputHandler inputHandler;
 	private GameController game;

@@ -1,0 +1,236 @@
+// Stand-in for the game engine's physics (UnityEngine), just enough: collider bounds, trigger
+// enter/exit, raycasts and sphere overlaps with layer masks, and pushed bodies that slide, fall
+// to the ground and stop.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public abstract class Collider : Component {
+		public bool enabled = true;
+		public bool isTrigger;
+		public abstract Bounds bounds { get; }
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal virtual bool Overlaps (Bounds b) { return bounds.Intersects(b); }
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+		public override Bounds bounds {
+			get {
+				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+				for (int i = 0; i < 8; i++) {
+					Vector3 c = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+					Vector3 p = transform.TransformPoint(center + Vector3.Scale(c, size));
+					min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+					max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+				}
+				return new Bounds((min + max) / 2, max - min);
+			}
+		}
+	}
+
+	public class SphereCollider : Collider {
+		public Vector3 center;
+		public float radius = 0.5f;
+		internal float WorldRadius {
+			get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
+		}
+		public override Bounds bounds {
+			get { float r = WorldRadius; return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2); }
+		}
+		internal override bool Overlaps (Bounds b) {
+			Vector3 c = transform.TransformPoint(center), mn = b.min, mx = b.max;
+			Vector3 p = new Vector3(Mathf.Clamp(c.x, mn.x, mx.x), Mathf.Clamp(c.y, mn.y, mx.y), Mathf.Clamp(c.z, mn.z, mx.z));
+			return (p - c).magnitude <= WorldRadius;
+		}
+	}
+
+	public class CapsuleCollider : Collider {
+		public Vector3 center;
+		public float radius = 0.5f, height = 2;
+		public override Bounds bounds {
+			get {
+				Vector3 s = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2 * s.x, Math.Max(height, radius * 2) * s.y, radius * 2 * s.z));
+			}
+		}
+	}
+
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	/// <summary>A body that, when not kinematic, is moved by its velocity, gravity and ground friction.</summary>
+	public class Rigidbody : Component {
+		public Vector3 velocity;
+		public bool isKinematic;
+		public bool useGravity = true;
+		public float mass = 1, drag;
+		/// <summary>How fast sliding on the ground stops, in units per second per second.</summary>
+		public static float groundFriction = 20;
+
+		public void AddForce (Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce (Vector3 force, ForceMode mode) {
+			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
+			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
+			else if (mode == ForceMode.Impulse) velocity += force / mass;
+			else velocity += force;
+		}
+
+		internal void Move (float dt) {
+			if (isKinematic || !gameObject.activeInHierarchy) return;
+			Vector3 pos = transform.position;
+			float ground;
+			bool hasGround = Physics.GroundBelow(pos, out ground);
+			bool grounded = hasGround && pos.y <= ground + 0.01f && velocity.y <= 0;
+			if (useGravity && !grounded) velocity += Physics.gravity * dt;
+			if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
+			if (grounded) {
+				velocity.y = 0;
+				Vector3 flat = new Vector3(velocity.x, 0, velocity.z);
+				flat = Vector3.MoveTowards(flat, Vector3.zero, groundFriction * dt);
+				velocity = new Vector3(flat.x, 0, flat.z);
+			}
+			pos += velocity * dt;
+			if (hasGround && pos.y < ground && transform.position.y >= ground - 0.01f) { pos.y = ground; velocity.y = 0; }
+			transform.position = pos;
+		}
+	}
+
+	public struct RaycastHit {
+		public Vector3 point;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public static class Physics {
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public const int DefaultRaycastLayers = -5;
+		static HashSet<long> touching = new HashSet<long>();
+		static Dictionary<long, KeyValuePair<Collider, Collider>> pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+		static List<Collider> All () {
+			List<Collider> list = new List<Collider>();
+			foreach (GameObject go in Engine.Live()) {
+				if (!go.activeInHierarchy) continue;
+				foreach (Component c in go.components) if (c is Collider && ((Collider)c).Live) list.Add((Collider)c);
+			}
+			return list;
+		}
+
+		/// <summary>The top of the highest solid collider on the Ground layer under the point.</summary>
+		internal static bool GroundBelow (Vector3 p, out float top) {
+			top = float.MinValue;
+			int groundLayer = LayerMask.NameToLayer("Ground");
+			foreach (Collider c in All()) {
+				if (c.isTrigger || c.gameObject.layer != groundLayer) continue;
+				Bounds b = c.bounds;
+				if (p.x < b.min.x || p.x > b.max.x || p.z < b.min.z || p.z > b.max.z || b.max.y > p.y + 0.5f) continue;
+				top = Math.Max(top, b.max.y);
+			}
+			return top > float.MinValue;
+		}
+
+		internal static void Step (float dt) {
+			foreach (GameObject go in Engine.Live()) {
+				Rigidbody rb = go.GetComponent<Rigidbody>();
+				if (rb != null) rb.Move(dt);
+			}
+			List<Collider> all = All();
+			List<KeyValuePair<Collider, Bounds>> boxes = new List<KeyValuePair<Collider, Bounds>>();
+			foreach (Collider c in all) boxes.Add(new KeyValuePair<Collider, Bounds>(c, c.bounds));
+			boxes.Sort((a, b) => a.Value.min.x.CompareTo(b.Value.min.x));
+			HashSet<long> now = new HashSet<long>();
+			for (int i = 0; i < boxes.Count; i++) {
+				Collider a = boxes[i].Key;
+				Bounds ab = boxes[i].Value;
+				for (int j = i + 1; j < boxes.Count && boxes[j].Value.min.x <= ab.max.x; j++) {
+					Collider b = boxes[j].Key;
+					if (!a.isTrigger && !b.isTrigger) continue;
+					if (a.gameObject == b.gameObject) continue;
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (ra != null && ra == rb) continue;
+					if (!ab.Intersects(boxes[j].Value) || !a.Overlaps(boxes[j].Value) || !b.Overlaps(ab)) continue;
+					long key = Key(a, b);
+					now.Add(key);
+					if (!touching.Contains(key)) {
+						pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
+						Notify(a, b, "OnTriggerEnter");
+					}
+				}
+			}
+			foreach (long key in touching) {
+				if (now.Contains(key)) continue;
+				KeyValuePair<Collider, Collider> p = pairs[key];
+				pairs.Remove(key);
+				if (!p.Key.destroyed && !p.Value.destroyed) Notify(p.Key, p.Value, "OnTriggerExit");
+			}
+			touching = now;
+		}
+
+		static long Key (Collider a, Collider b) {
+			long x = a.id, y = b.id;
+			return x < y ? (x << 32) | y : (y << 32) | x;
+		}
+
+		static void Notify (Collider a, Collider b, string message) {
+			Engine.Send(a.gameObject, message, b);
+			Rigidbody ra = a.attachedRigidbody;
+			if (ra != null && ra.gameObject != a.gameObject) Engine.Send(ra.gameObject, message, b);
+			Engine.Send(b.gameObject, message, a);
+			Rigidbody rb = b.attachedRigidbody;
+			if (rb != null && rb.gameObject != b.gameObject) Engine.Send(rb.gameObject, message, a);
+		}
+
+		public static bool Raycast (Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
+		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
+			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
+		}
+		/// <summary>The nearest collider whose bounds the ray enters within the distance.</summary>
+		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance, int layerMask) {
+			hit = new RaycastHit();
+			float best = maxDistance;
+			foreach (Collider c in All()) {
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				float d;
+				if (Enter(ray, c.bounds, out d) && d <= best) {
+					best = d;
+					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+				}
+			}
+			return hit.collider != null;
+		}
+
+		static bool Enter (Ray ray, Bounds b, out float dist) {
+			float tmin = 0, tmax = float.PositiveInfinity;
+			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] mn = { b.min.x, b.min.y, b.min.z }, mx = { b.max.x, b.max.y, b.max.z };
+			for (int i = 0; i < 3; i++) {
+				if (Math.Abs(d[i]) < 1e-8f) {
+					if (o[i] < mn[i] || o[i] > mx[i]) { dist = 0; return false; }
+					continue;
+				}
+				float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+			}
+			dist = tmin;
+			return tmin <= tmax;
+		}
+
+		public static Collider[] OverlapSphere (Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
+		public static Collider[] OverlapSphere (Vector3 position, float radius, int layerMask) {
+			List<Collider> list = new List<Collider>();
+			foreach (Collider c in All()) {
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Bounds b = c.bounds;
+				Vector3 p = new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
+				if ((p - position).magnitude <= radius) list.Add(c);
+			}
+			return list.ToArray();
+		}
+	}
+}
