@@ -43,7 +43,8 @@ public class CannonBall : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		if(flying && other.gameObject.tag == "Enemy") Explode();
+		Enemy enemy = other.GetComponent<Enemy>();
+		if(flying && enemy != null && !enemy.dead) Explode();
 	}
 
 	private void Explode() {

@@ -17,11 +17,11 @@ public class FloatingBar : MonoBehaviour {
 	void Awake() {
 		mainCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 		guiCamera = GameObject.FindGameObjectWithTag("GUICamera").GetComponent<Camera>();
-		timeLeft = showDuration;
 	}
 
 	public void Follow(Transform _target) {
 		target = _target;
+		RefreshDuration();
 		LateUpdate();
 	}
 
@@ -48,8 +48,8 @@ public class FloatingBar : MonoBehaviour {
 
 	void LateUpdate() {
 		if(target == null) return;
-		Vector3 pos = guiCamera.ScreenToWorldPoint(mainCamera.WorldToScreenPoint(target.position + offset));
-		pos.z = transform.position.z;
-		transform.position = pos;
+		Vector3 screenPos = mainCamera.WorldToScreenPoint(target.position + offset);
+		screenPos.z = 0;
+		transform.position = guiCamera.ScreenToWorldPoint(screenPos);
 	}
 }

@@ -36,9 +36,9 @@ public class FloatingText : MonoBehaviour {
 	/// Moves the text to where its target is on the screen, through the main and GUI cameras.
 	/// </summary>
 	public void Following() {
-		Vector3 pos = guiCamera.ScreenToWorldPoint(mainCamera.WorldToScreenPoint(target.transform.position));
-		pos.z = transform.position.z;
-		transform.position = pos;
+		Vector3 screenPos = mainCamera.WorldToScreenPoint(target.transform.position);
+		screenPos.z = 0;
+		transform.position = guiCamera.ScreenToWorldPoint(screenPos);
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
-// Stand-in for the NGUI widget library: the UI event camera. The host delivers the player's taps,
-// presses, drags and releases on UI objects through its static methods (Click, Press, Drag,
-// Release); it sends the objects NGUI's messages by SendMessage.
+// Stand-in for the NGUI widget library: the UI event camera, the drag-and-drop item and NGUITools.
+// The host delivers the player's taps, presses, drags and releases on UI objects through
+// UICamera's static methods (Click, Press, Drag, Release), which send the objects NGUI's messages
+// by SendMessage.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +10,7 @@ using UnityEngine;
 /// handlers read: the current touch, the hit under it and the camera that draws the UI (the camera
 /// carrying an enabled UICamera, else the main camera). Only objects with a collider are hit.
 /// </summary>
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour {
 	public enum ClickNotification { None, Always, BasedOnDelta }
 

@@ -51,7 +51,7 @@ namespace UnityEngine {
 
 		internal static void Register (GameObject go) { if (!go.isAsset) objects.Add(go); }
 
-		internal static List<GameObject> Live () {
+		public static List<GameObject> Live () {
 			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject go in objects) if (!go.destroyed) list.Add(go);
 			return list;

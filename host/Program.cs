@@ -1,0 +1,142 @@
+// The start: builds the game's scenes on the engine stand-in and plays the player's commands,
+// read from the file named on the command line or from standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+
+namespace Host {
+	public static class Program {
+		public const float frameTime = 0.02f;
+		static bool registered;
+
+		public static int Main (string[] args) {
+			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+			List<string> lines = new List<string>();
+			for (string line = input.ReadLine(); line != null; line = input.ReadLine()) {
+				line = line.Split('#')[0].Trim();
+				if (line.Length > 0) lines.Add(line);
+			}
+			Start(lines.Count > 0 && lines[0].StartsWith("load ") ? null : "MenuSplash");
+			foreach (string line in lines) {
+				if (Engine.quit) break;
+				Console.WriteLine("> " + line);
+				Run(line);
+			}
+			return 0;
+		}
+
+		/// <summary>Registers the scenes in their build order and loads the first one (null: none).</summary>
+		public static void Start (string scene) {
+			if (!registered) {
+				registered = true;
+				Engine.AddScene("MenuSplash", MenuScenes.MenuSplash);
+				Engine.AddScene("MapMenu", MenuScenes.MapMenu);
+				for (int i = 1; i <= 3; i++) {
+					int level = i;
+					Engine.AddScene("Level" + i, () => LevelScenes.Level(level));
+				}
+			}
+			if (scene != null) Engine.LoadScene(scene);
+		}
+
+		/// <summary>Lets the game run for that long, frame by frame.</summary>
+		public static void Wait (float seconds) {
+			for (int i = 0; i < Mathf.RoundToInt(seconds / frameTime) && !Engine.quit; i++) Engine.Step(frameTime);
+		}
+
+		/// <summary>Plays one command of the player (README: the commands).</summary>
+		public static void Run (string line) {
+			string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			switch (a[0]) {
+			case "load": Engine.LoadScene(a[1]); return;
+			case "wait": Wait(Number(a[1])); return;
+			case "button": Input.SetButton(a[1]); break;
+			case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
+			case "axis":
+				foreach (string axis in new[] { "Horizontal", "Vertical" }) {
+					float v = Number(a[axis == "Horizontal" ? 1 : 2]);
+					Input.SetAxis(axis, v);
+					CrossPlatformInputManager.SetAxis(axis, v);
+				}
+				break;
+			case "press": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
+			case "move": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
+			case "release": Input.SetMouse(0, false, Input.mousePosition); break;
+			case "click":
+				if (a.Length == 2) UICamera.Click(Find(a[1]));
+				else Call(Find(a[1]), a[2], a.Length > 3 ? a[3] : null);
+				break;
+			case "uipress": UICamera.Press(Find(a[1])); break;
+			case "uirelease": UICamera.Release(Find(a.Length > 2 ? a[2] : a[1])); break;
+			case "uidrag": UICamera.Drag(new Vector2(Number(a[2]), Number(a[3]))); break;
+			case "show": Show(a.Length > 1 ? Find(a[1]) : null); return;
+			default: throw new ArgumentException("unknown command: " + line);
+			}
+			Engine.Step(frameTime);
+		}
+
+		static float Number (string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		public static string PathOf (GameObject go) {
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+			return path;
+		}
+
+		/// <summary>The active object whose path is NAME or ends with /NAME.</summary>
+		public static GameObject Find (string name) {
+			foreach (GameObject go in Engine.Live()) {
+				if (!go.activeInHierarchy) continue;
+				string path = PathOf(go);
+				if (path == name || path.EndsWith("/" + name)) return go;
+			}
+			throw new ArgumentException("no active object " + name);
+		}
+
+		/// <summary>Taps the button wired to METHOD of the object: calls it with the argument.</summary>
+		static void Call (GameObject go, string method, string arg) {
+			foreach (Component c in go.GetComponents<Component>()) {
+				MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (m == null) continue;
+				ParameterInfo[] ps = m.GetParameters();
+				object[] args = new object[ps.Length];
+				if (ps.Length > 0) {
+					Type t = ps[0].ParameterType;
+					if (t == typeof(GameObject)) args[0] = Find(arg);
+					else if (typeof(Component).IsAssignableFrom(t)) args[0] = Find(arg).GetComponent(t);
+					else if (t == typeof(string)) args[0] = arg;
+					else args[0] = Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
+				}
+				try { m.Invoke(c, args); }
+				catch (TargetInvocationException e) { Console.WriteLine("Exception in " + method + ": " + e.InnerException); }
+				return;
+			}
+			throw new ArgumentException(go.name + " has no " + method);
+		}
+
+		/// <summary>Prints what the screen shows: the active labels' text and the sprites' names and fill.</summary>
+		public static void Show (GameObject under) {
+			foreach (string line in ScreenLines(under)) Console.WriteLine("  " + line);
+		}
+
+		public static List<string> ScreenLines (GameObject under) {
+			List<string> lines = new List<string>();
+			foreach (GameObject go in Engine.Live()) {
+				if (!go.activeInHierarchy || (under != null && go != under && !PathOf(go).StartsWith(PathOf(under) + "/"))) continue;
+				foreach (UIWidget w in go.GetComponents<UIWidget>()) {
+					if (!w.enabled) continue;
+					if (w is UILabel) lines.Add(PathOf(go) + ": \"" + ((UILabel)w).text + "\"");
+					else if (w is UISprite) lines.Add(PathOf(go) + ": [" + ((UISprite)w).spriteName + "]" + Fill(((UISprite)w).fillAmount));
+					else if (w is UITexture) lines.Add(PathOf(go) + ": texture" + Fill(((UITexture)w).fillAmount));
+				}
+			}
+			return lines;
+		}
+
+		static string Fill (float f) { return f < 1 ? string.Format(CultureInfo.InvariantCulture, " fill {0:0.00}", f) : ""; }
+	}
+}
