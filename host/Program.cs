@@ -24,7 +24,8 @@ namespace Host {
 			foreach (string line in lines) {
 				if (Engine.quit) break;
 				Console.WriteLine("> " + line);
-				Run(line);
+				try { Run(line); }
+				catch (ArgumentException e) { Console.WriteLine("Error: " + e.Message); }
 			}
 			return 0;
 		}
@@ -87,20 +88,31 @@ namespace Host {
 			return path;
 		}
 
-		/// <summary>The active object whose path is NAME or ends with /NAME.</summary>
+		/// <summary>The active object whose path is NAME or ends with /NAME; a last part N is the N-th active child.</summary>
 		public static GameObject Find (string name) {
 			foreach (GameObject go in Engine.Live()) {
 				if (!go.activeInHierarchy) continue;
 				string path = PathOf(go);
 				if (path == name || path.EndsWith("/" + name)) return go;
 			}
+			int slash = name.LastIndexOf('/'), n;
+			if (slash > 0 && int.TryParse(name.Substring(slash + 1), out n)) {
+				int i = 0;
+				foreach (Transform child in Find(name.Substring(0, slash)).transform) if (child.gameObject.activeSelf && ++i == n) return child.gameObject;
+			}
 			throw new ArgumentException("no active object " + name);
+		}
+
+		static bool Under (GameObject go, GameObject under) {
+			for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject == under) return true;
+			return false;
 		}
 
 		/// <summary>Taps the button wired to METHOD of the object: calls it with the argument.</summary>
 		static void Call (GameObject go, string method, string arg) {
 			foreach (Component c in go.GetComponents<Component>()) {
-				MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				MethodInfo m = Array.Find(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+					x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
 				if (m == null) continue;
 				ParameterInfo[] ps = m.GetParameters();
 				object[] args = new object[ps.Length];
@@ -126,12 +138,13 @@ namespace Host {
 		public static List<string> ScreenLines (GameObject under) {
 			List<string> lines = new List<string>();
 			foreach (GameObject go in Engine.Live()) {
-				if (!go.activeInHierarchy || (under != null && go != under && !PathOf(go).StartsWith(PathOf(under) + "/"))) continue;
+				if (!go.activeInHierarchy || (under != null && !Under(go, under))) continue;
 				foreach (UIWidget w in go.GetComponents<UIWidget>()) {
 					if (!w.enabled) continue;
-					if (w is UILabel) lines.Add(PathOf(go) + ": \"" + ((UILabel)w).text + "\"");
-					else if (w is UISprite) lines.Add(PathOf(go) + ": [" + ((UISprite)w).spriteName + "]" + Fill(((UISprite)w).fillAmount));
-					else if (w is UITexture) lines.Add(PathOf(go) + ": texture" + Fill(((UITexture)w).fillAmount));
+					string alpha = w.alpha < 1 ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}", w.alpha) : "";
+					if (w is UILabel) lines.Add(PathOf(go) + ": \"" + ((UILabel)w).text + "\"" + alpha);
+					else if (w is UISprite) lines.Add(PathOf(go) + ": [" + ((UISprite)w).spriteName + "]" + Fill(((UISprite)w).fillAmount) + alpha);
+					else if (w is UITexture) lines.Add(PathOf(go) + ": texture" + Fill(((UITexture)w).fillAmount) + alpha);
 				}
 			}
 			return lines;

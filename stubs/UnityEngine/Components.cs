@@ -19,7 +19,7 @@ namespace UnityEngine {
 				return go == null ? null : go.GetComponent<Camera>();
 			}
 		}
-		public Ray ScreenPointToRay (Vector3 p) { return new Ray(new Vector3(p.x, 1000, p.y), Vector3.down); }
+		public Ray ScreenPointToRay (Vector3 p) { return new Ray(new Vector3(p.x, 100, p.y), Vector3.down); }
 		public Vector3 WorldToScreenPoint (Vector3 w) { return new Vector3(w.x, w.z, w.y); }
 		public Vector3 ScreenToWorldPoint (Vector3 s) { return new Vector3(s.x, s.z, s.y); }
 	}
@@ -162,6 +162,7 @@ namespace UnityEngine {
 		public bool IsPlaying (string name) { return playing == name; }
 		public bool Play () { return Play(clip); }
 		public bool Play (string name) {
+			if (playing == name && pending.Exists(p => p.Key.trigger == name)) return true;	// a clip still playing does not rewind
 			playing = name;
 			pending.RemoveAll(p => p.Key.trigger == name);
 			foreach (ClipEvent e in clipEvents) if (e.trigger == name) pending.Add(new KeyValuePair<ClipEvent, float>(e, e.delay));

@@ -165,7 +165,7 @@ namespace UnityEngine {
 				if (now.Contains(key)) continue;
 				KeyValuePair<Collider, Collider> p = pairs[key];
 				pairs.Remove(key);
-				if (!p.Key.destroyed && !p.Value.destroyed) Notify(p.Key, p.Value, "OnTriggerExit");
+				if (p.Key.Live && p.Value.Live) Notify(p.Key, p.Value, "OnTriggerExit");	// as the engine: no exit for a collider disabled or deactivated
 			}
 			touching = now;
 		}
@@ -195,6 +195,8 @@ namespace UnityEngine {
 			float best = maxDistance;
 			foreach (Collider c in All()) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Bounds cb = c.bounds;	// a ray that starts inside a collider does not hit it
+				if (ray.origin.x >= cb.min.x && ray.origin.x <= cb.max.x && ray.origin.y >= cb.min.y && ray.origin.y <= cb.max.y && ray.origin.z >= cb.min.z && ray.origin.z <= cb.max.z) continue;
 				float d;
 				if (Enter(ray, c.bounds, out d) && d <= best) {
 					best = d;
