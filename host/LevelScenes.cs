@@ -6,7 +6,8 @@
 //   Level3: SpawnPoint1/2 (-16, 0, -2)/(-16, 0, 2), GoalPoint1/2 (16, 0, -2)/(16, 0, 2);
 //   Waypoint1 (-16, 0, 0, the first, around the spawn points), Waypoint2 (0, 0, 0), Waypoint3
 //   (12, 0, 0), then the goal point(s);
-//   ground: x -20..20, z -20..3, top at y 0; north of z 3 there is none: the pit (PitCheck, y -6..-2);
+//   ground: x -20..20, z -20..20, top at y 0, but for the pit's hole beside the path: x 4..10,
+//   z 3..9 (the pit, PitCheck, is under it at y -6..-2);
 //   Grid1 (size-1 traps): 21 x 5 nodes, x -10..10, z -2..2, step 1, y 0.05;
 //   Grid2 (size-2 ground traps): 20 x 4 nodes, x -9.5..9.5, z -1.5..1.5, y 0.1;
 //   wall: x -6..6, z -3.5..-3, 3 high; Grid3 at its foot (z -2.75): 11 main nodes x -5..5 and 10
@@ -48,11 +49,15 @@ namespace Host {
 			iap.Add<OpenIABEventManager>();
 			iap.Add<PurchaseController>();
 
-			// The ground, the pit beyond its north edge and the wall.
-			Build.Box(Build.Obj("Ground", null, null, "Ground").At(0, -0.5f, -8.5f), new Vector3(40, 1, 23));
-			GameObject pit = Build.Obj("Pit").At(0, -4, 11.5f);
+			// The ground around the pit's hole, the pit under it and the wall.
+			GameObject ground = Build.Obj("Ground", null, null, "Ground");
+			Build.Box(ground, new Vector3(40, 1, 23)).center = new Vector3(0, -0.5f, -8.5f);
+			Build.Box(ground, new Vector3(24, 1, 17)).center = new Vector3(-8, -0.5f, 11.5f);
+			Build.Box(ground, new Vector3(10, 1, 17)).center = new Vector3(15, -0.5f, 11.5f);
+			Build.Box(ground, new Vector3(6, 1, 11)).center = new Vector3(7, -0.5f, 14.5f);
+			GameObject pit = Build.Obj("Pit").At(7, -4, 6);
 			pit.Add<PitCheck>();
-			Build.Box(pit, new Vector3(40, 4, 17), true);
+			Build.Box(pit, new Vector3(6, 4, 6), true);
 			Build.Box(Build.Obj("Wall", null, null, "Wall").At(0, 1.5f, -3.25f), new Vector3(12, 3, 0.5f));
 
 			// Spawn and goal points, and the waypoints from the spawn points to the goals.

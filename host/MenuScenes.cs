@@ -249,7 +249,7 @@ namespace Host {
 			return shop;
 		}
 
-		// A skill's tree of five nodes: node 1 is open with the skill, 2 and 3 need node 1, 4 needs 2, 5 needs 3
+		// A skill's tree of five nodes, open with the skill
 		static SkillNode[] Tree (string name, GameObject window) {
 			GameObject tree = Build.Obj(name, window);
 			SkillNode[] nodes = new SkillNode[5];
@@ -257,7 +257,6 @@ namespace Host {
 				SkillNode node = Build.Button("Node" + (i + 1), tree, "Node_Skill").Add<SkillNode>();
 				node.upgradeId = i + 1;
 				node.maxLevel = 3;
-				node.requiredNode = i == 0 ? null : nodes[i < 3 ? 0 : i - 2];
 				node.lbl_Level = Build.Label("Level", node.gameObject);
 				node.spr_LockIcon = Build.Sprite("Lock", node.gameObject, "Icon_Lock");
 				nodes[i] = node;

@@ -8,7 +8,6 @@ public class SkillNode : MonoBehaviour {
 
 	public int upgradeId;				// branch of the skill (1..5), also its data row
 	public int maxLevel;
-	public SkillNode requiredNode;		// must have a level before this one opens; none for a first node
 	public UILabel lbl_Level;
 	public UISprite spr_LockIcon;
 
@@ -29,7 +28,7 @@ public class SkillNode : MonoBehaviour {
 		SkillNum = skillNum;
 		SkillID = skillId;
 		CurrentLevel = level;
-		// Through the shop, so the nodes that require this one see its level too
+		// Through the shop, which shows the status of every node
 		onNodeEvent(this, 2);
 	}
 
@@ -50,8 +49,8 @@ public class SkillNode : MonoBehaviour {
 	public void RefreshStatus() {
 		string heroId = CharController.heroId.ToString();
 		int skillStatus = PlayerPrefs.GetInt(SkillNum == 1 ? PrefsKeys.Skill1StatusByHero(heroId) : PrefsKeys.Skill2StatusByHero(heroId));
-		// The branch is open once the hero has the skill and the required node has a level.
-		bool open = skillStatus == 1 && (requiredNode == null || requiredNode.CurrentLevel > 0);
+		// The branch is open once the hero has the skill.
+		bool open = skillStatus == 1;
 		locked = !open || CurrentLevel >= maxLevel;
 
 		spr_LockIcon.enabled = !open;

@@ -44,9 +44,11 @@ namespace UnityEngine {
 		public static void Reset () {
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); toAwake.Clear(); toDestroy.Clear(); routines.Clear(); timers.Clear(); ticking.Clear();
-			pendingScene = null; pendingOp = null; quit = false; errors.Clear();
+			pendingScene = null; pendingOp = null; quit = false; errors.Clear(); fixedTime = 0;
 			Time.Reset();
 			Input.Reset();
+			Physics.Reset();
+			Random.InitState(1);
 		}
 
 		internal static void Register (GameObject go) { if (!go.isAsset) objects.Add(go); }

@@ -111,6 +111,8 @@ namespace UnityEngine {
 		static HashSet<long> touching = new HashSet<long>();
 		static Dictionary<long, KeyValuePair<Collider, Collider>> pairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
+		internal static void Reset () { touching.Clear(); pairs.Clear(); }
+
 		static List<Collider> All () {
 			List<Collider> list = new List<Collider>();
 			foreach (GameObject go in Engine.Live()) {
