@@ -45,9 +45,7 @@ namespace Host {
 
 			// The billing service's objects (GemShopController looks them up); a copy kept from the
 			// map menu takes over.
-			GameObject iap = Build.Obj("IAPManager", null, "IAPManager");
-			iap.Add<OpenIABEventManager>();
-			iap.Add<PurchaseController>();
+			Build.Obj("IAPManager", null, "IAPManager").Add<PurchaseController>();
 
 			// The ground around the pit's hole, the pit under it and the wall.
 			GameObject ground = Build.Obj("Ground", null, null, "Ground");
@@ -122,7 +120,7 @@ namespace Host {
 			game.respawnTimePerDeath = 2;
 			game.respawnTimePerWave = 1;
 			game.lowLifeThreshold = 0.3f;
-			game.lowManaThreshold = 0.2f;
+			game.lowManaThreshold = 0.3f;
 			game.audioController = audioController;
 			// Input starts locked: the game controller or the tutorial unlocks it.
 			gameObj.Add<InputHandler>().allowInput = false;
@@ -165,9 +163,7 @@ namespace Host {
 		static LoadScene Gui (int id, GameObject floatingTextTarget) {
 			// Away from the level, so that no GUI collider lies under a point of the world.
 			GameObject gui = Build.Obj("GUI", null, "GuiController").At(1000, 0, 0);
-			GameObject guiCamera = Build.Obj("GUICamera", gui, "GUICamera");
-			guiCamera.Add<Camera>();
-			guiCamera.Add<UICamera>();
+			Build.Obj("GUICamera", gui, "GUICamera").Add<UICamera>();
 			GUIController gc = gui.Add<GUIController>();
 			GUITutorial tut = gui.Add<GUITutorial>();
 			tut.delayTooltipEvent = 3;

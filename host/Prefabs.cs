@@ -144,6 +144,7 @@ namespace Host {
 		static GameObject MakeTrap (int id) {
 			string[] names = { "DartWall", "BigBertha", "Buzzsaw", "Tornado", "GoblinGrinder", "LightPortal", "SpikedFloor", "BearTrap", "SpringFloor", "GummyFloor", "DecoyDummy", "ReturnVortex" };
 			int size = id <= 5 ? 2 : 1;
+			// The decoy is tagged Player: the enemies' trigger areas take it for a target (its Start turns its collider on)
 			GameObject go = Build.Obj("Trap" + names[id - 1], null, id == 11 ? "Player" : null, "Traps");
 			Build.Box(go, new Vector3(size, 1, size)).center = new Vector3(0, 0.5f, 0);	// tapped in sell mode
 			// The trigger area: forward along the trigger range for traps 1..5, the trap's own tile for the others

@@ -198,7 +198,7 @@ namespace UnityEngine {
 			foreach (Collider c in All()) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds cb = c.bounds;	// a ray that starts inside a collider does not hit it
-				if (ray.origin.x >= cb.min.x && ray.origin.x <= cb.max.x && ray.origin.y >= cb.min.y && ray.origin.y <= cb.max.y && ray.origin.z >= cb.min.z && ray.origin.z <= cb.max.z) continue;
+				if (ray.origin.x > cb.min.x && ray.origin.x < cb.max.x && ray.origin.y > cb.min.y && ray.origin.y < cb.max.y && ray.origin.z > cb.min.z && ray.origin.z < cb.max.z) continue;
 				float d;
 				if (Enter(ray, c.bounds, out d) && d <= best) {
 					best = d;
