@@ -167,9 +167,8 @@ public class PlayerWarrior : Player
 		allowAttack = false;
 		allowMove = false;
 		
-		// This is the same list as enemyTargets, so deaths are gathered first and removed only
-		// after the loop.
-		List<Enemy> targets = enemyTargets;
+		// A copy of enemyTargets, since a kill removes the enemy from it during the loop.
+		List<Enemy> targets = new List<Enemy>(enemyTargets);
 		
 		List<Enemy> deathList = new List<Enemy>();
 

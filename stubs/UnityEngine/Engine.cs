@@ -322,6 +322,7 @@ namespace UnityEngine {
 				if (child.destroyed) continue;
 				GameObject cc = CloneTree(child.gameObject, map);
 				cc.transform.parentT = t;
+				Transform.version++;
 				t.children.Add(cc.transform);
 			}
 			return go;

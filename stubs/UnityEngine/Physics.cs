@@ -11,7 +11,8 @@ namespace UnityEngine {
 		public abstract Bounds bounds { get; }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
-		internal virtual bool Overlaps (Bounds b) { return bounds.Intersects(b); }
+		// Whether the collider touches bounds that its own bounds meet (a sphere is finer than its box)
+		internal virtual bool Overlaps (Bounds b) { return true; }
 	}
 
 	public class BoxCollider : Collider {
@@ -19,14 +20,11 @@ namespace UnityEngine {
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds {
 			get {
-				Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
-				for (int i = 0; i < 8; i++) {
-					Vector3 c = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-					Vector3 p = transform.TransformPoint(center + Vector3.Scale(c, size));
-					min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-					max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-				}
-				return new Bounds((min + max) / 2, max - min);
+				Quaternion r = transform.rotation;
+				Vector3 e = Vector3.Scale(size, transform.lossyScale) * 0.5f;
+				Vector3 ax = r * new Vector3(e.x, 0, 0), ay = r * new Vector3(0, e.y, 0), az = r * new Vector3(0, 0, e.z);
+				Vector3 ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+				return new Bounds(transform.TransformPoint(center), ext * 2);
 			}
 		}
 	}
@@ -122,44 +120,46 @@ namespace UnityEngine {
 			return list;
 		}
 
+		static List<Bounds> grounds = new List<Bounds>();
+
 		/// <summary>The top of the highest solid collider on the Ground layer under the point.</summary>
 		internal static bool GroundBelow (Vector3 p, out float top) {
 			top = float.MinValue;
-			int groundLayer = LayerMask.NameToLayer("Ground");
-			foreach (Collider c in All()) {
-				if (c.isTrigger || c.gameObject.layer != groundLayer) continue;
-				Bounds b = c.bounds;
+			foreach (Bounds b in grounds) {
 				if (p.x < b.min.x || p.x > b.max.x || p.z < b.min.z || p.z > b.max.z || b.max.y > p.y + 0.5f) continue;
 				top = Math.Max(top, b.max.y);
 			}
 			return top > float.MinValue;
 		}
 
+		struct Entry { public Collider c; public Bounds b; public Rigidbody rb; public GameObject go; public bool trigger; }
+
 		internal static void Step (float dt) {
-			foreach (GameObject go in Engine.Live()) {
-				Rigidbody rb = go.GetComponent<Rigidbody>();
-				if (rb != null) rb.Move(dt);
-			}
 			List<Collider> all = All();
-			List<KeyValuePair<Collider, Bounds>> boxes = new List<KeyValuePair<Collider, Bounds>>();
-			foreach (Collider c in all) boxes.Add(new KeyValuePair<Collider, Bounds>(c, c.bounds));
-			boxes.Sort((a, b) => a.Value.min.x.CompareTo(b.Value.min.x));
+			int groundLayer = LayerMask.NameToLayer("Ground");
+			grounds.Clear();
+			foreach (Collider c in all) if (!c.isTrigger && c.gameObject.layer == groundLayer) grounds.Add(c.bounds);
+			HashSet<Rigidbody> moved = new HashSet<Rigidbody>();
+			foreach (Collider c in all) {
+				Rigidbody body = c.GetComponent<Rigidbody>();
+				if (body != null && moved.Add(body)) body.Move(dt);
+			}
+			List<Entry> boxes = new List<Entry>();
+			foreach (Collider c in all) boxes.Add(new Entry { c = c, b = c.bounds, rb = c.attachedRigidbody, go = c.gameObject, trigger = c.isTrigger });
+			boxes.Sort((a, b) => a.b.min.x.CompareTo(b.b.min.x));
 			HashSet<long> now = new HashSet<long>();
 			for (int i = 0; i < boxes.Count; i++) {
-				Collider a = boxes[i].Key;
-				Bounds ab = boxes[i].Value;
-				for (int j = i + 1; j < boxes.Count && boxes[j].Value.min.x <= ab.max.x; j++) {
-					Collider b = boxes[j].Key;
-					if (!a.isTrigger && !b.isTrigger) continue;
-					if (a.gameObject == b.gameObject) continue;
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra != null && ra == rb) continue;
-					if (!ab.Intersects(boxes[j].Value) || !a.Overlaps(boxes[j].Value) || !b.Overlaps(ab)) continue;
-					long key = Key(a, b);
+				Entry a = boxes[i];
+				for (int j = i + 1; j < boxes.Count && boxes[j].b.min.x <= a.b.max.x; j++) {
+					Entry b = boxes[j];
+					if (!a.trigger && !b.trigger || ReferenceEquals(a.go, b.go)) continue;
+					if (!a.b.Intersects(b.b) || !a.c.Overlaps(b.b) || !b.c.Overlaps(a.b)) continue;
+					if (a.rb != null && ReferenceEquals(a.rb, b.rb)) continue;
+					long key = Key(a.c, b.c);
 					now.Add(key);
 					if (!touching.Contains(key)) {
-						pairs[key] = new KeyValuePair<Collider, Collider>(a, b);
-						Notify(a, b, "OnTriggerEnter");
+						pairs[key] = new KeyValuePair<Collider, Collider>(a.c, b.c);
+						Notify(a.c, b.c, "OnTriggerEnter");
 					}
 				}
 			}

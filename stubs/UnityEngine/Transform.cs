@@ -7,9 +7,27 @@ namespace UnityEngine {
 	public class Transform : Component, IEnumerable {
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
-		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
+		Vector3 localPos, scale = Vector3.one, worldPos, worldScale;
+		Quaternion localRot = Quaternion.identity, worldRot;
+		// Any change of a local value or a parent bumps the version; world values are kept until then
+		internal static int version;
+		int worldVersion = -1;
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; version++; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; version++; } }
+		public Vector3 localScale { get { return scale; } set { scale = value; version++; } }
+
+		void Refresh () {
+			if (worldVersion == version) return;
+			if (parentT == null) { worldPos = localPos; worldRot = localRot; worldScale = scale; }
+			else {
+				parentT.Refresh();
+				worldRot = parentT.worldRot * localRot;
+				worldScale = Vector3.Scale(parentT.worldScale, scale);
+				worldPos = parentT.worldPos + parentT.worldRot * Vector3.Scale(parentT.worldScale, localPos);
+			}
+			worldVersion = version;
+		}
 
 		public Transform parent {
 			get { return parentT; }
@@ -22,6 +40,7 @@ namespace UnityEngine {
 			bool wasActive = gameObject.activeInHierarchy;
 			if (parentT != null) parentT.children.Remove(this);
 			parentT = p;
+			version++;
 			if (p != null) p.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			if (wasActive != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !wasActive);
@@ -31,15 +50,13 @@ namespace UnityEngine {
 		public Transform GetChild (int i) { return children[i]; }
 		public IEnumerator GetEnumerator () { return new List<Transform>(children).GetEnumerator(); }
 
-		public Vector3 lossyScale {
-			get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
-		}
+		public Vector3 lossyScale { get { Refresh(); return worldScale; } }
 		public Vector3 position {
-			get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
+			get { Refresh(); return worldPos; }
 			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation {
-			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			get { Refresh(); return worldRot; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
