@@ -19,7 +19,7 @@ namespace Host {
 	public static class LevelScenes {
 		static readonly int[] startGold = { 100, 120, 150 };
 		static readonly int[] defensePoints = { 10, 10, 12 };
-		static GameObject nodeFab, floatingBarFab, floatingTextFab, achievementBlockFab, storeItemFab;
+		static GameObject nodeFab, floatingBarFab, floatingTextFab, achievementBlockFab;
 		static GameObject[] trapPreviewFabs;
 		static Material trapsMat;
 
@@ -316,7 +316,7 @@ namespace Host {
 			defeat.loading = loading;
 			defeat.xmlConsumables = Build.Data("consumables.xml");
 			defeat.itemParent = Build.Obj("Offer", lose).transform;
-			defeat.itemPrefab = StoreItemPrefab();
+			defeat.itemPrefab = MenuScenes.StoreItemPrefab();
 			Build.Button("BtnPowerUp", lose, "ibtn_PowerUp");
 			Build.Button("BtnReplay", lose, "ibtn_Replay");
 			Build.Button("BtnMap", lose, "ibtn_Map");
@@ -461,20 +461,6 @@ namespace Host {
 				return go;
 			});
 			return achievementBlockFab;
-		}
-
-		static GameObject StoreItemPrefab () {
-			if (storeItemFab == null) storeItemFab = Build.Prefab(() => {
-				GameObject go = Build.Obj("StoreItem");
-				StoreItem item = go.Add<StoreItem>();
-				item.spr_ItemIcon = Build.Sprite("Icon", go);
-				item.lbl_ItemName = Build.Label("Name", go);
-				item.lbl_ItemDescription = Build.Label("Description", go);
-				item.lbl_ItemPrice = Build.Label("Price", go);
-				item.lbl_OwnedAmount = Build.Label("Owned", go);
-				return go;
-			});
-			return storeItemFab;
 		}
 	}
 }

@@ -283,7 +283,7 @@ namespace Host {
 			return shop;
 		}
 
-		static GameObject StoreItemPrefab () {
+		internal static GameObject StoreItemPrefab () {
 			if (storeItemPrefab == null) storeItemPrefab = Build.Prefab(() => {
 				GameObject go = Build.Sprite("StoreItem", null, "Bg_StoreItem").gameObject;
 				StoreItem item = go.Add<StoreItem>();
