@@ -210,6 +210,8 @@ namespace UnityEngine {
 		public void Stop () { stopped = true; moved = Vector3.zero; }
 		public void Resume () { stopped = false; }
 		public void ResetPath () { hasTarget = false; stopped = false; moved = Vector3.zero; }
+		// Turned off or on, the agent leaves the navigation mesh or comes back to it without a path
+		internal override void Changed () { ResetPath(); }
 		public bool CalculatePath (Vector3 p, NavMeshPath path) {
 			path.corners = new Vector3[] { transform.position, p };
 			path.status = NavMeshPathStatus.PathComplete;

@@ -170,9 +170,11 @@ namespace UnityEngine {
 			set {
 				if (isEnabled == value) return;
 				isEnabled = value;
+				Changed();
 				Engine.EnabledChanged(this);
 			}
 		}
+		internal virtual void Changed () { }
 		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 
