@@ -35,4 +35,11 @@ static class Play {
 	}
 
 	public static int Pref (string key) { return PlayerPrefs.GetInt(key); }
+
+	public static float Fill (string name) { return Program.Find(name).GetComponent<UISprite>().fillAmount; }
+
+	/// <summary>Places the trap of a slot (1..4) on the node at world (x, z), as the player drags it there.</summary>
+	public static void Place (int slot, float x, float z) {
+		Do("click GUI OnPressTrap" + slot, "press " + x + " " + z, "move " + x + " " + z, "wait 0.1", "release", "click GUI OnReleaseTrap" + slot);
+	}
 }
