@@ -145,7 +145,7 @@ namespace Host {
 			rewards.gemsPerStar = 10;
 			rewards.gemsPerCombo = 1;
 			rewards.gemsPerDeed = 5;
-			rewards.gemsPerAchievement = 5;
+			rewards.gemsPerAchievement = 10;	// as the journal shows
 			rewards.xpPerStar = 10;
 
 			if (id == 1) {

@@ -195,8 +195,8 @@ public class LevelJobTests {
 		Do("wait 5");
 		Assert.True(new[] { "Star1", "Star2", "Star3" }.All(s => Shown("RewardVictory/" + s + "/Star")));
 		Assert.Equal(3, Pref("StarsOnLevel_1"));
-		Assert.Equal("61", Text("RewardVictory/Gems"));
-		Assert.Equal(61, Pref("GemPoints"));
+		Assert.Equal("76", Text("RewardVictory/Gems"));
+		Assert.Equal(76, Pref("GemPoints"));
 		Assert.Equal("+1", Text("RewardVictory/LevelUp/Levels"));
 		Assert.Equal(new[] { 2, 40 }, new[] { Pref("CharLevel_1"), Pref("xpPoints") });
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { Pref("TrapStatus_7"), Pref("TrapStatus_9"), Pref("TrapStatus_11") });

@@ -167,7 +167,7 @@ public class RuleTests {
 		Assert.Equal(new[] { 1, 0, 1 }, new[] { Pref("AchievementStatus_1"), Pref("AchievementStatus_2"), Pref("AchievementStatus_14") });
 		Do("key L", "wait 4.5");
 		Assert.Equal(new[] { 2, 0, 2 }, new[] { Pref("AchievementStatus_1"), Pref("AchievementStatus_2"), Pref("AchievementStatus_14") });
-		Assert.Equal(10, Pref("GemPoints"));
+		Assert.Equal(20, Pref("GemPoints"));
 		Fresh("Level3", null);
 		Do("wait 0.5");
 		Count(5, AProperties.enemyDeaths);
