@@ -18,6 +18,9 @@ static class Play {
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
 		if (prefs != null) File.WriteAllText(file, prefs.Replace(' ', '\n'));
 		PlayerPrefs.Reload();
+		// The settings a new run of the program starts with
+		GeneralConfig.allowAudio = GeneralConfig.allowMusic = true;
+		GeneralConfig.unlockedTrap = false;
 		Engine.Reset();
 		Program.Start(scene);
 	}

@@ -40,7 +40,6 @@ namespace UnityEngine {
 		public Color GetColor (string property) { Color c; return colors.TryGetValue(property, out c) ? c : color; }
 		public void SetColor (string property, Color c) { colors[property] = c; }
 		public void SetTextureOffset (string property, Vector2 offset) { offsets[property] = offset; }
-		public Vector2 GetTextureOffset (string property) { Vector2 v; offsets.TryGetValue(property, out v); return v; }
 	}
 
 	public class Renderer : Component {
@@ -78,7 +77,6 @@ namespace UnityEngine {
 		float left;
 		public bool isPlaying { get { return left > 0; } }
 		public void Play () { left = loop || clip == null ? float.PositiveInfinity : clip.length; }
-		public void PlayOneShot (AudioClip c) { }
 		public void Stop () { left = 0; }
 		internal override void Tick (float dt) { if (left > 0) left -= dt; }
 	}
@@ -107,9 +105,6 @@ namespace UnityEngine {
 		public void SetBool (string name, bool value) { Set(name, value); }
 		public void SetFloat (string name, float value) { Set(name, value); }
 		public void SetInteger (string name, int value) { Set(name, value); }
-		public void SetTrigger (string name) { Set(name, true); }
-		public bool GetBool (string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-		public float GetFloat (string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
 		public int GetInteger (string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
 		bool Holds (string name) {
@@ -159,7 +154,6 @@ namespace UnityEngine {
 			}
 		}
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying (string name) { return playing == name; }
 		public bool Play () { return Play(clip); }
 		public bool Play (string name) {
 			if (playing == name && pending.Exists(p => p.Key.trigger == name)) return true;	// a clip still playing does not rewind
@@ -191,7 +185,7 @@ namespace UnityEngine {
 	/// <summary>Moves its object in a straight line to the destination at its speed.</summary>
 	[Tick]
 	public class NavMeshAgent : Behaviour {
-		public float speed = 3.5f, stoppingDistance, angularSpeed = 120, acceleration = 8;
+		public float speed = 3.5f, stoppingDistance;
 		public bool updateRotation = true;
 		Vector3 target;
 		bool hasTarget, stopped;
@@ -202,7 +196,6 @@ namespace UnityEngine {
 			set { SetDestination(value); }
 		}
 		public bool SetDestination (Vector3 p) { target = p; hasTarget = true; return true; }
-		public bool hasPath { get { return hasTarget; } }
 		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 		public float remainingDistance { get { return hasTarget ? Flat(target - transform.position).magnitude : 0; } }
 		public Vector3 velocity { get { return moved; } }

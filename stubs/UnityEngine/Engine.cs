@@ -10,8 +10,6 @@ namespace UnityEngine {
 	public static class Engine {
 		/// <summary>While true, new game objects are prefabs: they get no messages and are not found.</summary>
 		public static bool buildingAssets;
-		/// <summary>Every exception a message threw (also printed).</summary>
-		public static List<Exception> errors = new List<Exception>();
 		public static bool quit;
 
 		static List<GameObject> objects = new List<GameObject>();
@@ -44,7 +42,7 @@ namespace UnityEngine {
 		public static void Reset () {
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); toAwake.Clear(); toDestroy.Clear(); routines.Clear(); timers.Clear(); ticking.Clear();
-			pendingScene = null; pendingOp = null; quit = false; errors.Clear(); fixedTime = 0;
+			pendingScene = null; pendingOp = null; quit = false; fixedTime = 0;
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
@@ -62,7 +60,6 @@ namespace UnityEngine {
 		// ---- Scenes ----
 
 		public static string loadedScene;
-		public static int loadedIndex;
 
 		internal static AsyncOperation RequestLoad (string name, int index, bool async) {
 			if (name == null) {
@@ -84,7 +81,6 @@ namespace UnityEngine {
 			}
 			objects.RemoveAll(o => o.destroyed);
 			loadedScene = name;
-			loadedIndex = i + 1;
 			Console.WriteLine("-- scene " + name);
 			loading++;
 			try { scenes[i].Value(); }
@@ -143,7 +139,7 @@ namespace UnityEngine {
 				if (mb.started) continue;
 				mb.started = true;
 				object r = Invoke(mb, "Start", null);
-				if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, "Start");
+				if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
 			}
 		}
 
@@ -174,8 +170,6 @@ namespace UnityEngine {
 			return found;
 		}
 
-		public static bool HasMethod (Component c, string name) { return Methods(c.GetType(), name).Length > 0; }
-
 		/// <summary>Calls the named method on the component, with the value when it takes one.</summary>
 		internal static object Invoke (Component c, string name, object value) {
 			MethodInfo[] ms = Methods(c.GetType(), name);
@@ -204,7 +198,6 @@ namespace UnityEngine {
 		}
 
 		internal static void Report (Exception e, string where) {
-			errors.Add(e);
 			Console.WriteLine("Exception in " + where + ": " + e.GetType().Name + ": " + e.Message);
 			string trace = e.StackTrace ?? "";
 			foreach (string line in trace.Split('\n')) {
@@ -221,7 +214,7 @@ namespace UnityEngine {
 				if (c is MonoBehaviour && !c.destroyed && Methods(c.GetType(), name).Length > 0) {
 					any = true;
 					object r = Invoke(c, name, value);
-					if (r is IEnumerator) StartCoroutine((MonoBehaviour)c, (IEnumerator)r, name);
+					if (r is IEnumerator) StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
 				}
 			}
 			return any;
@@ -424,8 +417,8 @@ namespace UnityEngine {
 
 		// ---- Coroutines ----
 
-		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine, string name) {
-			Coroutine co = new Coroutine { routine = routine, methodName = name, owner = owner };
+		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine) {
+			Coroutine co = new Coroutine { owner = owner };
 			if (!owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				co.done = true;
@@ -499,10 +492,6 @@ namespace UnityEngine {
 			foreach (Timer t in timers) if (t.owner == mb && (method == null || t.method == method)) t.done = true;
 		}
 
-		internal static bool IsInvoking (MonoBehaviour mb, string method) {
-			return timers.Exists(t => !t.done && t.owner == mb && t.method == method);
-		}
-
 		static void RunTimers () {
 			foreach (Timer t in timers.ToArray()) {
 				if (t.done || Time.time < t.due) continue;
@@ -516,7 +505,7 @@ namespace UnityEngine {
 
 		static void Send (MonoBehaviour mb, string method) {
 			object r = Invoke(mb, method, null);
-			if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, method);
+			if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r);
 		}
 	}
 

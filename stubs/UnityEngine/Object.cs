@@ -82,8 +82,6 @@ namespace UnityEngine {
 			selfActive = value;
 			if (was != activeInHierarchy) Engine.ActivationChanged(this, !was);
 		}
-		public bool CompareTag (string t) { return tag == t; }
-
 		public T AddComponent<T> () where T : Component, new() { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent (Type type) {
 			Component c = (Component)Activator.CreateInstance(type);
@@ -108,8 +106,6 @@ namespace UnityEngine {
 		public T GetComponentInChildren<T> () { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage (string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string method, object value, SendMessageOptions options) {
 			if (!Engine.Send(this, method, value, true) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver on " + name);
@@ -131,12 +127,6 @@ namespace UnityEngine {
 			foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag (string tag) {
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
-		}
 	}
 
 	public class Component : Object {
@@ -156,11 +146,7 @@ namespace UnityEngine {
 			}
 			return default(T);
 		}
-		public bool CompareTag (string t) { return gameObject.tag == t; }
 		internal virtual void Tick (float dt) { }
-		public void SendMessage (string method) { gameObject.SendMessage(method); }
-		public void SendMessage (string method, object value) { gameObject.SendMessage(method, value); }
-		public void SendMessage (string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
 	}
 
 	public class Behaviour : Component {
@@ -180,8 +166,6 @@ namespace UnityEngine {
 
 	/// <summary>Yield instruction of a started coroutine: waits until it ends.</summary>
 	public class Coroutine : YieldInstruction {
-		internal IEnumerator routine;
-		internal string methodName;
 		internal MonoBehaviour owner;
 		internal bool done;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -192,26 +176,17 @@ namespace UnityEngine {
 		internal bool awoken, started;
 		internal List<Coroutine> coroutines = new List<Coroutine>();
 
-		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine (IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine (string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine (string methodName, object value) {
 			object r = Engine.Invoke(this, methodName, value);
-			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
+			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r) : null;
 		}
-		public void StopCoroutine (string methodName) {
-			foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true;
-		}
-		public void StopCoroutine (IEnumerator routine) {
-			foreach (Coroutine c in coroutines) if (c.routine == routine) c.done = true;
-		}
-		public void StopCoroutine (Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines () { foreach (Coroutine c in coroutines) c.done = true; }
 
 		public void Invoke (string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke () { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke (string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking (string methodName) { return Engine.IsInvoking(this, methodName); }
 		public static void print (object message) { Debug.Log(message); }
 	}
 }

@@ -45,35 +45,17 @@ namespace UnityEngine {
 		}
 	}
 
-	public class CapsuleCollider : Collider {
-		public Vector3 center;
-		public float radius = 0.5f, height = 2;
-		public override Bounds bounds {
-			get {
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(center), new Vector3(radius * 2 * s.x, Math.Max(height, radius * 2) * s.y, radius * 2 * s.z));
-			}
-		}
-	}
-
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	/// <summary>A body that, when not kinematic, is moved by its velocity, gravity and ground friction.</summary>
 	public class Rigidbody : Component {
 		public Vector3 velocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1, drag;
+		public float mass = 1;
 		/// <summary>How fast sliding on the ground stops, in units per second per second.</summary>
 		public static float groundFriction = 20;
 
-		public void AddForce (Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce (Vector3 force, ForceMode mode) {
-			if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-			else if (mode == ForceMode.Impulse) velocity += force / mass;
-			else velocity += force;
-		}
+		// A force over one physics step
+		public void AddForce (Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 
 		internal void Move (float dt) {
 			if (isKinematic || !gameObject.activeInHierarchy) return;
@@ -82,7 +64,6 @@ namespace UnityEngine {
 			bool hasGround = Physics.GroundBelow(pos, out ground);
 			bool grounded = hasGround && pos.y <= ground + 0.01f && velocity.y <= 0;
 			if (useGravity && !grounded) velocity += Physics.gravity * dt;
-			if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
 			if (grounded) {
 				velocity.y = 0;
 				Vector3 flat = new Vector3(velocity.x, 0, velocity.z);

@@ -12,19 +12,16 @@ namespace UnityEngine {
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame (float realDelta) {
 			frameCount++;
 			unscaledDeltaTime = realDelta;
-			unscaledTime += realDelta;
 			deltaTime = realDelta * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset () { timeScale = 1; time = 0; unscaledTime = 0; deltaTime = 0; frameCount = 0; }
+		internal static void Reset () { timeScale = 1; time = 0; deltaTime = 0; frameCount = 0; }
 	}
 
 	public static class Debug {
@@ -42,8 +39,6 @@ namespace UnityEngine {
 		public static int targetFrameRate;
 		public static bool isMobilePlatform { get { return false; } }
 		public static bool isEditor { get { return false; } }
-		public static string loadedLevelName { get { return Engine.loadedScene; } }
-		public static int loadedLevel { get { return Engine.loadedIndex; } }
 		public static void OpenURL (string url) { Console.WriteLine("OpenURL " + url); }
 		public static void Quit () { Console.WriteLine("Quit"); Engine.quit = true; }
 		public static void LoadLevel (string name) { Engine.RequestLoad(name, 0, false); }
@@ -107,7 +102,6 @@ namespace UnityEngine {
 		static bool[] mouse = new bool[3];
 		public static Vector3 mousePosition;
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
 
 		public static bool GetButtonDown (string name) { return buttons.Contains(name); }
 		public static bool GetKeyDown (KeyCode key) { return keys.Contains(key); }
@@ -136,11 +130,6 @@ namespace UnityEngine {
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Wall", "Units", "Traps", "Nodes", "DirectionalArrows", "GUI" };
 		public int value;
 		public static int NameToLayer (string name) { return Array.IndexOf(names, name); }
-		public static int GetMask (params string[] layers) {
-			int m = 0;
-			foreach (string l in layers) m |= 1 << NameToLayer(l);
-			return m;
-		}
 		public static implicit operator int (LayerMask m) { return m.value; }
 		public static implicit operator LayerMask (int v) { return new LayerMask { value = v }; }
 	}

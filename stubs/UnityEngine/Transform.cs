@@ -47,7 +47,6 @@ namespace UnityEngine {
 		}
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int i) { return children[i]; }
 		public IEnumerator GetEnumerator () { return new List<Transform>(children).GetEnumerator(); }
 
 		public Vector3 lossyScale { get { Refresh(); return worldScale; } }
@@ -72,12 +71,9 @@ namespace UnityEngine {
 		}
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public void Translate (Vector3 d) { position += rotation * d; }
-		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void LookAt (Vector3 target) {
 			if ((target - position).sqrMagnitude > 0) rotation = Quaternion.LookRotation(target - position);
 		}
-		public void LookAt (Transform target) { LookAt(target.position); }
 
 		/// <summary>Finds a child by name, or by a path of names (A/B).</summary>
 		public Transform Find (string path) {
