@@ -253,6 +253,10 @@ namespace Host {
 			}
 			}
 			trap.trapId = id.ToString();
+			// The trap's achievement key (the dart wall and the spring floor also set their own)
+			trap.trapType = new[] { AProperties.dartWall, AProperties.bigBertha, AProperties.buzzsaw, AProperties.tornado, AProperties.goblinGrinder,
+				AProperties.lightPortal, AProperties.spikedFloor, AProperties.bearTrap, AProperties.springFloor, AProperties.gummyFloor,
+				AProperties.decoyDummy, AProperties.returnVortex }[id - 1];
 			trap.allowRotation = id == 2 || id == 4 || id == 5 || id == 9;
 			return go;
 		}
