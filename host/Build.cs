@@ -2,6 +2,7 @@
 // prefabs and the data files. Art is a blank placeholder (a sprite is its name).
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host {
@@ -47,6 +48,24 @@ namespace Host {
 			return go;
 		}
 
+		/// <summary>Wires the button's tap to a method of the target (with the argument, if it takes one), as its button event would.</summary>
+		public static GameObject OnClick (this GameObject button, MonoBehaviour target, string method, UnityEngine.Object argument = null) {
+			ButtonEvents events = button.AddComponent<ButtonEvents>();
+			events.target = target;
+			events.onClick = method;
+			events.argument = argument;
+			return button;
+		}
+
+		/// <summary>Wires the button's press and release to methods of the target, as its event trigger would.</summary>
+		public static GameObject OnPress (this GameObject button, MonoBehaviour target, string press, string release = null) {
+			ButtonEvents events = button.AddComponent<ButtonEvents>();
+			events.target = target;
+			events.onPress = press;
+			events.onRelease = release;
+			return button;
+		}
+
 		public static BoxCollider Box (GameObject go, Vector3 size, bool trigger = false) {
 			BoxCollider b = go.AddComponent<BoxCollider>();
 			b.size = size;
@@ -79,6 +98,26 @@ namespace Host {
 		/// <summary>A clip event (ClipEvent) that the prefab's animation would carry.</summary>
 		public static ClipEvent Clip (string trigger, float delay, string function, int argument = 0, float loop = 0, bool reset = false) {
 			return new ClipEvent { trigger = trigger, delay = delay, function = function, argument = argument, loop = loop, reset = reset };
+		}
+	}
+
+	/// <summary>
+	/// A button's event lists as the scene wires them (NGUI's button and event trigger): the method
+	/// of the target script that a tap, a press and a release of the button call.
+	/// </summary>
+	public class ButtonEvents : MonoBehaviour {
+		public MonoBehaviour target;
+		public string onClick, onPress, onRelease;
+		public UnityEngine.Object argument;
+
+		void OnClick () { Call(onClick); }
+
+		void OnPress (bool pressed) { Call(pressed ? onPress : onRelease); }
+
+		void Call (string method) {
+			if (method == null) return;
+			MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
+			m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new object[] { argument }, null);
 		}
 	}
 }

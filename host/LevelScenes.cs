@@ -10,7 +10,7 @@
 //   z 3..9 (the pit, PitCheck, is under it at y -6..-2);
 //   Grid1 (size-1 traps): 21 x 5 nodes, x -10..10, z -2..2, step 1, y 0.05;
 //   Grid2 (size-2 ground traps): 20 x 4 nodes, x -9.5..9.5, z -1.5..1.5, y 0.1;
-//   wall: x -6..6, z -3.5..-3, 3 high; Grid3 at its foot (z -2.75): 11 main nodes x -5..5 and 10
+//   walls close the ground at its edges; a wall: x -6..6, z -3.5..-3, 3 high; Grid3 at its foot (z -2.75): 11 main nodes x -5..5 and 10
 //   aux nodes x -4.5..4.5 (where the size-2 wall traps go), the traps facing north (+z).
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,7 +19,7 @@ namespace Host {
 	public static class LevelScenes {
 		static readonly int[] startGold = { 100, 120, 150 };
 		static readonly int[] defensePoints = { 10, 10, 12 };
-		static GameObject nodeFab, floatingBarFab, floatingTextFab, achievementBlockFab;
+		static GameObject nodeFab, floatingBarFab, achievementBlockFab;
 		static GameObject[] trapPreviewFabs;
 		static Material trapsMat;
 
@@ -57,6 +57,11 @@ namespace Host {
 			pit.Add<PitCheck>();
 			Build.Box(pit, new Vector3(6, 4, 6), true);
 			Build.Box(Build.Obj("Wall", null, null, "Wall").At(0, 1.5f, -3.25f), new Vector3(12, 3, 0.5f));
+			GameObject edge = Build.Obj("EdgeWalls", null, null, "Wall");
+			foreach (float side in new float[] { -20.25f, 20.25f }) {
+				Build.Box(edge, new Vector3(0.5f, 3, 41)).center = new Vector3(side, 1.5f, 0);
+				Build.Box(edge, new Vector3(41, 3, 0.5f)).center = new Vector3(0, 1.5f, side);
+			}
 
 			// Spawn and goal points, and the waypoints from the spawn points to the goals.
 			GameObject points = Build.Obj("SpawnPoints", null, "SpawnPoints");
@@ -106,7 +111,7 @@ namespace Host {
 			minimap.Add<Camera>();
 			minimap.Add<CameraMinimap>();
 
-			LoadScene loading = Gui(id, points.transform.FindChild("SpawnPointPlayer").gameObject);
+			LoadScene loading = Gui(id);
 
 			GameObject gameObj = Build.Obj("GameController", null, "GameController");
 			GameController game = gameObj.Add<GameController>();
@@ -160,7 +165,7 @@ namespace Host {
 		}
 
 		/// <summary>The GUI (tag GuiController): HUD, windows, tooltips; returns its loading screen.</summary>
-		static LoadScene Gui (int id, GameObject floatingTextTarget) {
+		static LoadScene Gui (int id) {
 			// Away from the level, so that no GUI collider lies under a point of the world.
 			GameObject gui = Build.Obj("GUI", null, "GuiController").At(1000, 0, 0);
 			Build.Obj("GUICamera", gui, "GUICamera").Add<UICamera>();
@@ -186,16 +191,16 @@ namespace Host {
 			gc.killStreak = Build.Obj("KillStreak", hud).Inactive();
 			gc.lbl_killStreak = Build.Label("Count", gc.killStreak);
 			tut.hudPotions = Build.Obj("Potions", hud);
-			GameObject hp = Build.Button("BtnHpPotion", tut.hudPotions, "ibtn_HpPotion");
+			GameObject hp = Build.Button("BtnHpPotion", tut.hudPotions, "ibtn_HpPotion").OnClick(gc, "OnClickHpPotion");
 			gc.lbl_HpPotion = Build.Label("Amount", hp);
 			gc.fill_HpPotioncd = Build.Sprite("Cooldown", hp, "PotionCooldown");
-			GameObject mp = Build.Button("BtnMpPotion", tut.hudPotions, "ibtn_MpPotion");
+			GameObject mp = Build.Button("BtnMpPotion", tut.hudPotions, "ibtn_MpPotion").OnClick(gc, "OnClickMpPotion");
 			gc.lbl_MpPotion = Build.Label("Amount", mp);
 			gc.fill_MpPotioncd = Build.Sprite("Cooldown", mp, "PotionCooldown");
-			tut.hudActionBtn = Build.Button("BtnAction", hud, "ibtn_Attack");
-			tut.hudSkill1 = Build.Button("BtnSkill1", hud, "ibtn_Skill1");
+			tut.hudActionBtn = Build.Button("BtnAction", hud, "ibtn_Attack").OnPress(gc, "OnPressAction");
+			tut.hudSkill1 = Build.Button("BtnSkill1", hud, "ibtn_Skill1").OnClick(gc, "OnClickSkill1");
 			gc.fill_CdSkill1 = Build.Sprite("Cooldown", tut.hudSkill1, "SkillCooldown");
-			tut.hudSkill2 = Build.Button("BtnSkill2", hud, "ibtn_Skill2");
+			tut.hudSkill2 = Build.Button("BtnSkill2", hud, "ibtn_Skill2").OnClick(gc, "OnClickSkill2");
 			gc.fill_CdSkill2 = Build.Sprite("Cooldown", tut.hudSkill2, "SkillCooldown");
 			tut.hudDPad = Build.Sprite("DPad", hud, "DPad");
 			tut.hudMinimap = Build.Sprite("Minimap", hud, "Minimap").gameObject;
@@ -203,7 +208,7 @@ namespace Host {
 			UISprite[] trapIcons = new UISprite[4];
 			UILabel[] trapCosts = new UILabel[4];
 			for (int i = 0; i < 4; i++) {
-				trapIcons[i] = Build.Button("BtnTrap" + (i + 1), tut.hudTrapDock).GetComponent<UISprite>();
+				trapIcons[i] = Build.Button("BtnTrap" + (i + 1), tut.hudTrapDock).OnPress(gc, "OnPressTrap" + (i + 1), "OnReleaseTrap" + (i + 1)).GetComponent<UISprite>();
 				trapCosts[i] = Build.Label("Cost", trapIcons[i].gameObject);
 			}
 			gc.spr_Trap1 = trapIcons[0];
@@ -214,26 +219,26 @@ namespace Host {
 			gc.lbl_Trap2Cost = trapCosts[1];
 			gc.lbl_Trap3Cost = trapCosts[2];
 			gc.lbl_Trap4Cost = trapCosts[3];
-			gc.spr_SellTrap = Build.Button("BtnSellTrap", tut.hudTrapDock, "ibtn_SellTrapidle").GetComponent<UISprite>();
-			tut.hudReleaseWave = gc.releaseBtn = Build.Button("BtnReleaseWave", hud, "ibtn_ReleaseWave");
-			Build.Button("BtnOptions", hud, "ibtn_Options");
-			Build.Button("BtnTurnLeft", hud, "ibtn_TurnLeft");
-			Build.Button("BtnTurnRight", hud, "ibtn_TurnRight");
+			gc.spr_SellTrap = Build.Button("BtnSellTrap", tut.hudTrapDock, "ibtn_SellTrapidle").OnClick(gc, "OnClickRemoveTrap").GetComponent<UISprite>();
+			tut.hudReleaseWave = gc.releaseBtn = Build.Button("BtnReleaseWave", hud, "ibtn_ReleaseWave").OnClick(gc, "OnClickReleaseWave");
+			Build.Button("BtnOptions", hud, "ibtn_Options").OnClick(gc, "OnClickOption");
+			Build.Button("BtnTurnLeft", hud, "ibtn_TurnLeft").OnClick(gc, "OnClickTurnLeft");
+			Build.Button("BtnTurnRight", hud, "ibtn_TurnRight").OnClick(gc, "OnClickTurnRight");
 			tut.hudBag = Build.Obj("Bag", hud);
 			BackpackController bag = tut.hudBag.Add<BackpackController>();
-			bag.bpButtonIdle = Build.Button("BtnBag", tut.hudBag, "ibtn_Bag");
-			bag.bpButtonPressed = Build.Button("BtnBagClose", tut.hudBag, "ibtn_Bag_pressed");
+			bag.bpButtonIdle = Build.Button("BtnBag", tut.hudBag, "ibtn_Bag").OnClick(bag, "ShowBackpack");
+			bag.bpButtonPressed = Build.Button("BtnBagClose", tut.hudBag, "ibtn_Bag_pressed").OnClick(bag, "HideBackpack");
 			bag.bpWindow = Build.Sprite("BagWindow", tut.hudBag, "BagWindow").gameObject;
 			gc.bagItems = Build.Obj("Items", bag.bpWindow).transform;
 
 			gc.respawnWindow = Build.Obj("RespawnWindow", gui).Inactive();
 			gc.lbl_respawnTime = Build.Label("Time", gc.respawnWindow);
-			gc.lbl_respawnItemAmt = Build.Label("ItemAmount", Build.Button("BtnRespawnItem", gc.respawnWindow, "ibtn_Rebirth"));
+			gc.lbl_respawnItemAmt = Build.Label("ItemAmount", Build.Button("BtnRespawnItem", gc.respawnWindow, "ibtn_Rebirth").OnClick(gc, "OnClickRespawnItem"));
 
 			gc.panel_Pause = Build.Obj("PanelPause", gui).Inactive();
-			Build.Button("BtnResume", gc.panel_Pause, "ibtn_Resume");
-			Build.Button("BtnRestart", gc.panel_Pause, "ibtn_Restart");
-			Build.Button("BtnQuit", gc.panel_Pause, "ibtn_Quit");
+			Build.Button("BtnResume", gc.panel_Pause, "ibtn_Resume").OnClick(gc, "OnClickResume");
+			Build.Button("BtnRestart", gc.panel_Pause, "ibtn_Restart").OnClick(gc, "OnClickRestart");
+			Build.Button("BtnQuit", gc.panel_Pause, "ibtn_Quit").OnClick(gc, "OnClickQuit");
 			gc.toggleMusic = gc.toggle_music = Toggle("ToggleMusic", gc.panel_Pause);
 			gc.toggleAudio = gc.toggle_audio = Toggle("ToggleAudio", gc.panel_Pause);
 
@@ -245,7 +250,7 @@ namespace Host {
 			popup.lbl_ItemTitle = Build.Label("Title", popupObj);
 			popup.lbl_Amount = Build.Label("Amount", popupObj);
 			popup.lbl_GemCost = Build.Label("GemCost", popupObj);
-			foreach (string b in new[] { "BtnPlus", "BtnLess", "BtnBuy", "BtnCancel" }) Build.Button(b, popupObj, "ibtn_" + b.Substring(3));
+			foreach (string b in new[] { "Plus", "Less", "Buy", "Cancel" }) Build.Button("Btn" + b, popupObj, "ibtn_" + b).OnClick(popup, "OnClick" + b);
 			GameObject shopObj = Build.Obj("GemShop", gui).Inactive();
 			GemShopController shop = gc.gemShop = shopObj.Add<GemShopController>();
 			shop.shopId = (int)ShopEvents.GEM;
@@ -254,7 +259,7 @@ namespace Host {
 			UILabel[] packLabels = new UILabel[6];
 			string[] packs = { "Gems_SmallPack", "Gems_MediumPack", "Gems_BigPack" };
 			for (int i = 0; i < 3; i++) {
-				GameObject pack = Build.Button(packs[i], shop.mainContent, packs[i]);
+				GameObject pack = MenuScenes.Pack(packs[i], shop, packs[i]);
 				packLabels[i] = Build.Label("Amount", pack);
 				packLabels[i + 3] = Build.Label("Cost", pack);
 			}
@@ -266,7 +271,7 @@ namespace Host {
 			shop.lbl_option3Cost = packLabels[5];
 			shop.messages = Build.Label("Messages", shopObj, "Thank you!");
 			shop.messages.gameObject.SetActive(false);
-			Build.Button("BtnClose", shopObj, "ibtn_Close");
+			Build.Button("BtnClose", shopObj, "ibtn_Close").OnClick(shop, "OnClickQuit");
 
 			// The end screens; the victory window's opening tweens show the stars and play its music
 			GameObject win = Build.Obj("RewardVictory", gui).Inactive();
@@ -289,8 +294,8 @@ namespace Host {
 			reward.achievementBlockPrefab = AchievementBlock();
 			reward.lbl_extraAchievements = Build.Label("ExtraAchievements", win);
 			reward.loading = loading;
-			Build.Button("BtnReplay", win, "ibtn_Replay");
-			Build.Button("BtnMap", win, "ibtn_Map");
+			Build.Button("BtnReplay", win, "ibtn_Replay").OnClick(reward, "OnClickReplay");
+			Build.Button("BtnMap", win, "ibtn_Map").OnClick(reward, "OnClickMenu");
 			TweenScale open = win.Add<TweenScale>();
 			open.from = Vector3.zero;
 			open.duration = 0.5f;
@@ -317,31 +322,28 @@ namespace Host {
 			defeat.xmlConsumables = Build.Data("consumables.xml");
 			defeat.itemParent = Build.Obj("Offer", lose).transform;
 			defeat.itemPrefab = MenuScenes.StoreItemPrefab();
-			Build.Button("BtnPowerUp", lose, "ibtn_PowerUp");
-			Build.Button("BtnReplay", lose, "ibtn_Replay");
-			Build.Button("BtnMap", lose, "ibtn_Map");
+			Build.Button("BtnPowerUp", lose, "ibtn_PowerUp").OnClick(defeat, "OnClickPowerUp");
+			Build.Button("BtnReplay", lose, "ibtn_Replay").OnClick(defeat, "OnClickReplay");
+			Build.Button("BtnMap", lose, "ibtn_Map").OnClick(defeat, "OnClickMenu");
 
 			if (id == 1) {
 				GameObject repeat = Build.Obj("RepeatTutorial", gui).Inactive();
 				gc.repeatTutorial = repeat.Add<RepeatTutorial>();
 				Build.Label("Question", repeat, "Play the tutorial again?");
-				Build.Button("BtnYes", repeat, "ibtn_Yes");
-				Build.Button("BtnNo", repeat, "ibtn_No");
+				Build.Button("BtnYes", repeat, "ibtn_Yes").OnClick(gc.repeatTutorial, "OnClickYes");
+				Build.Button("BtnNo", repeat, "ibtn_No").OnClick(gc.repeatTutorial, "OnClickNo");
 			}
 
 			// Tooltips: Level1's steps, Level2's bag tip and the event tips (death, skill 1, skill 2,
 			// directional trap, low HP, low MP, minimap)
 			GameObject tips = Build.Obj("Tooltips", gui);
 			tut.tooltipL1 = Tooltips(tips, id == 1 ? new[] { "L1_1", "L1_2", "L1_3", "L1_4", "L1_5", "L1_6", "L1_7", "L1_8", "L1_9" } : new string[0]);
+			foreach (GameObject tip in tut.tooltipL1) tip.OnClick(tut, "OnClickNextTutorial");	// a tap on a step's tip goes on
 			tut.tooltipL2 = Tooltips(tips, id == 2 ? new[] { "L2_Bag" } : new string[0]);
 			tut.tooltipEvents = Tooltips(tips, new[] { "Death", "Skill1", "Skill2", "DirectionalTrap", "LowHp", "LowMp", "Minimap" });
 
 			gc.panel_Floating = Build.Obj("PanelFloating", gui).transform;
 			gc.prefabFloatingBar = FloatingBarPrefab();
-			FloatingTextDriver driver = Build.Button("BtnFloatingText", gui).Add<FloatingTextDriver>();
-			driver.target = floatingTextTarget;
-			driver.parent = gc.panel_Floating;
-			driver.prefab = FloatingTextPrefab().GetComponent<FloatingText>();
 			return loading;
 		}
 
@@ -441,15 +443,6 @@ namespace Host {
 				return go;
 			});
 			return floatingBarFab;
-		}
-
-		static GameObject FloatingTextPrefab () {
-			if (floatingTextFab == null) floatingTextFab = Build.Prefab(() => {
-				GameObject go = Build.Label("FloatingText", null).gameObject;
-				go.Add<FloatingText>();
-				return go;
-			});
-			return floatingTextFab;
 		}
 
 		static GameObject AchievementBlock () {

@@ -1,6 +1,6 @@
 // The start's builders of the title menu (MenuSplash) and the level map (MapMenu).
-// A button's method is tapped on the object that carries its script (README: `click NAME METHOD`);
-// a window is its background sprite, with a collider that takes the taps on it.
+// Each button is wired to its script's method, as the scene's button events are (README: `click
+// NAME`); a window is its background sprite, with a collider that takes the taps on it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,9 +17,19 @@ namespace Host {
 			menu.audioSource.loop = true;
 			menu.group_Menu = Build.Sprite("MainMenu", ui, "Bg_MainMenu").gameObject;
 			menu.toogle_Music = Toggle("MusicToggle", menu.group_Menu, true);
+			menu.toogle_Music.gameObject.OnClick(menu, "OnClickMusic");
 			menu.toogle_Audio = Toggle("SoundToggle", menu.group_Menu, true);
+			menu.toogle_Audio.gameObject.OnClick(menu, "OnClickAudio");
+			Build.Button("BtnPlay", menu.group_Menu, "Btn_Play").OnClick(menu, "OnClickPlay");
+			Build.Button("BtnCredits", menu.group_Menu, "Btn_Credits").OnClick(menu, "OnClickCredits");
+			Build.Button("BtnResetData", menu.group_Menu, "Btn_ResetData").OnClick(menu, "OnClickResetData");
+			Build.Button("BtnFacebook", menu.group_Menu, "Btn_Facebook").OnClick(menu, "OnClickFacebook");
+			Build.Button("BtnTwitter", menu.group_Menu, "Btn_Twitter").OnClick(menu, "OnClickTwitter");
 			menu.group_Credits = Build.Sprite("Credits", ui, "Bg_Credits").gameObject.Inactive();
+			Build.Button("BtnDone", menu.group_Credits, "Btn_Done").OnClick(menu, "OnClickDoneCredits");
 			menu.popupQuit = Build.Sprite("QuitPopup", ui, "Popup_Quit").gameObject.Inactive();
+			Build.Button("BtnYes", menu.popupQuit, "Btn_Yes").OnClick(menu, "OnConfirmQuit");
+			Build.Button("BtnNo", menu.popupQuit, "Btn_No").OnClick(menu, "OnCancelQuit");
 			menu.loading = Loading(ui);
 		}
 
@@ -43,6 +53,12 @@ namespace Host {
 			menu.toggleMusic = Toggle("MusicToggle", map, true);
 			menu.toggleAudio = Toggle("SoundToggle", map, true);
 			menu.fxGem = Build.Obj("FxGem", map);
+			Build.Button("BtnBack", map, "Btn_Back").OnClick(menu, "OnClickBack");
+			Build.Button("BtnTrapShop", map, "Btn_TrapShop").OnClick(menu, "OnClickTrapsShop");
+			Build.Button("BtnSkillShop", map, "Btn_SkillShop").OnClick(menu, "OnClickSkillsShop");
+			Build.Button("BtnPotionShop", map, "Btn_PotionShop").OnClick(menu, "OnClickConsumablesShop");
+			Build.Button("BtnGemShop", map, "Btn_GemShop").OnClick(menu, "OnClickGemShop");
+			Build.Button("BtnJournal", map, "Btn_Journal").OnClick(menu, "OnClickJournal");
 			menu.lowGemThreshold = 10;
 			menu.tooltipsMain = new GameObject[6];
 			string[] tips = { "TipTrapUnlocked", "TipSkillPoint", "TipOutOfPotions", "TipJournal", "TipLowGems", "TipLowGemsBanner" };
@@ -60,11 +76,13 @@ namespace Host {
 			GameObject levelInfo = Build.Sprite("LevelInfo", map, "Bg_LevelInfo").gameObject;
 			progress.lbl_LevelName = Build.Label("LevelName", levelInfo);
 			progress.lbl_LevelDescription = Build.Label("LevelDescription", levelInfo);
+			Build.Button("BtnPlay", levelInfo, "Btn_Play").OnClick(menu, "OnClickPlayLevel");
 
 			menu.windowShopTrap = TrapShop(ui);
 			menu.windowShopSkill = SkillShop(ui);
 			menu.windowShopConsumable = PotionShop(ui);
 			menu.windowShopGem = GemShop(ui, menu.windowShopTrap.lbl_gems, menu.windowShopConsumable.lbl_gems);
+			Close(menu.windowShopGem.gameObject, menu, "OnClickGemShopQuit");
 			menu.windowJournal = Journal(ui);
 			PrizeChest(ui, map);
 			menu.loadingScreen = Loading(ui);
@@ -89,6 +107,11 @@ namespace Host {
 
 		static GameObject Window (string name, GameObject parent) {
 			return Build.Button(name, parent, "Bg_" + name).Inactive();
+		}
+
+		// A window's close button
+		static void Close (GameObject window, MonoBehaviour target, string method) {
+			Build.Button("BtnClose", window, "Btn_Close").OnClick(target, method);
 		}
 
 		// An effect that goes away by itself
@@ -146,7 +169,7 @@ namespace Host {
 			guide.tooltips = new GameObject[count];
 			for (int i = 0; i < count; i++) {
 				string tip = name.Replace("Tips", "Tip") + (i + 1);
-				guide.tooltips[i] = Build.Sprite(tip, guide.gameObject, "Tooltip_" + tip).gameObject.Inactive();
+				guide.tooltips[i] = Build.Button(tip, guide.gameObject, "Tooltip_" + tip).OnClick(guide, "OnClickNext").Inactive();
 			}
 			return guide;
 		}
@@ -154,6 +177,7 @@ namespace Host {
 		static TrapShopController TrapShop (GameObject ui) {
 			GameObject win = Window("TrapShop", ui);
 			TrapShopController shop = win.Add<TrapShopController>();
+			Close(win, shop, "OnClickQuit");
 			shop.shopId = 2;
 			shop.xml = Build.Data("traps.xml");
 			shop.lbl_gems = Build.Label("Gems", win);
@@ -171,7 +195,7 @@ namespace Host {
 			for (int i = 0; i < 4; i++) {
 				DropContainer slot = Build.Button("Slot" + (i + 1), win, "Slot").At(i * 150, -600, 0).Add<DropContainer>();
 				slot.slotId = i;
-				slot.spr_TrapIcon = Build.Button("Icon", slot.gameObject).GetComponent<UISprite>();
+				slot.spr_TrapIcon = Build.Button("Icon", slot.gameObject).OnPress(slot, "OnSprPress", "OnSprRelease").GetComponent<UISprite>();
 				slot.spr_TrapIcon.gameObject.Add<DraggableItem>().allowDrag = true;
 				slot.spr_TrapIcon.gameObject.SetActive(false);
 				shop.dropContainers.Add(slot);
@@ -184,9 +208,9 @@ namespace Host {
 			shop.txt_cost = Build.Label("Cost", win);
 			shop.txt_cooldown = Build.Label("Cooldown", win);
 			shop.txt_duration = Build.Label("Duration", win);
-			shop.lbl_priceTrap = Build.Label("Price", Build.Sprite("BuyTrap", win, "Btn_BuyTrap").gameObject);
-			shop.btn_Upgrade = Build.Sprite("Upgrade", win, "Btn_Upgrade").gameObject;
-			shop.btn_Reset = Build.Sprite("Reset", win, "Btn_Reset").gameObject;
+			shop.lbl_priceTrap = Build.Label("Price", Build.Button("BuyTrap", win, "Btn_BuyTrap").OnClick(shop, "OnClickBuyTrap"));
+			shop.btn_Upgrade = Build.Button("Upgrade", win, "Btn_Upgrade").OnClick(shop, "OnClickBuyUpgrade");
+			shop.btn_Reset = Build.Button("Reset", win, "Btn_Reset").OnClick(shop, "OnClickReset");
 			shop.txt_stars = Build.Label("StarPoints", win);
 			shop.txt_upgradeName = Build.Label("UpgradeName", win);
 			shop.txt_upgradeDescription = Build.Label("UpgradeDescription", win);
@@ -223,6 +247,11 @@ namespace Host {
 		static SkillShopController SkillShop (GameObject ui) {
 			GameObject win = Window("SkillShop", ui);
 			SkillShopController shop = win.Add<SkillShopController>();
+			Close(win, shop, "OnClickQuit");
+			Build.Button("BtnSkill1", win, "Btn_Skill1").OnClick(shop, "OnClickSkill1");
+			Build.Button("BtnSkill2", win, "Btn_Skill2").OnClick(shop, "OnClickSkill2");
+			Build.Button("BtnReset1", win, "Btn_Reset").OnClick(shop, "OnClickReset1");
+			Build.Button("BtnReset2", win, "Btn_Reset").OnClick(shop, "OnClickReset2");
 			shop.shopId = 3;
 			shop.xmlSkills = Build.Data("skills.xml");
 			shop.tutorialGuide = Guide("SkillTips", win, 3);
@@ -240,7 +269,7 @@ namespace Host {
 			shop.lbl_NodeCurDesc = Build.Label("CurrentEffect", shop.infoNode);
 			shop.lbl_NodeNextLevel = Build.Label("NextLevel", shop.infoNode);
 			shop.lbl_NodeNextDesc = Build.Label("NextEffect", shop.infoNode);
-			shop.btn_upgrade = Build.Sprite("Upgrade", shop.infoNode, "Btn_Upgrade").gameObject;
+			shop.btn_upgrade = Build.Button("Upgrade", shop.infoNode, "Btn_Upgrade").OnClick(shop, "OnClickUpgrade");
 
 			shop.infoSkill = Build.Sprite("SkillInfo", win, "Bg_SkillInfo").gameObject.Inactive();
 			shop.spr_SkillIcon = Build.Sprite("SkillIcon", shop.infoSkill);
@@ -267,6 +296,7 @@ namespace Host {
 		static ConsumableShopController PotionShop (GameObject ui) {
 			GameObject win = Window("PotionShop", ui);
 			ConsumableShopController shop = win.Add<ConsumableShopController>();
+			Close(win, shop, "OnClickQuit");
 			shop.shopId = 1;
 			shop.xmlConsumables = Build.Data("consumables.xml");
 			shop.lbl_gems = Build.Label("Gems", win);
@@ -279,14 +309,16 @@ namespace Host {
 			popup.lbl_ItemTitle = Build.Label("Title", popup.gameObject);
 			popup.lbl_Amount = Build.Label("Amount", popup.gameObject);
 			popup.lbl_GemCost = Build.Label("Cost", popup.gameObject);
+			foreach (string b in new[] { "Plus", "Less", "Buy", "Cancel" }) Build.Button("Btn" + b, popup.gameObject, "Btn_" + b).OnClick(popup, "OnClick" + b);
 			shop.popupAmount = popup;
 			return shop;
 		}
 
 		internal static GameObject StoreItemPrefab () {
 			if (storeItemPrefab == null) storeItemPrefab = Build.Prefab(() => {
-				GameObject go = Build.Sprite("StoreItem", null, "Bg_StoreItem").gameObject;
+				GameObject go = Build.Button("StoreItem", null, "Bg_StoreItem");
 				StoreItem item = go.Add<StoreItem>();
+				go.OnClick(item, "OnClickBuyItem");
 				item.spr_ItemIcon = Build.Sprite("Icon", go);
 				item.lbl_ItemName = Build.Label("Name", go);
 				item.lbl_ItemDescription = Build.Label("Description", go);
@@ -305,9 +337,9 @@ namespace Host {
 			shop.lbl_trapGem = trapGems;
 			shop.lbl_consumableGem = potionGems;
 			shop.mainContent = Build.Obj("Packs", win);
-			GameObject small = Build.Sprite("Gems_SmallPack", shop.mainContent, "Pack_Small").gameObject;
-			GameObject medium = Build.Sprite("Gems_MediumPack", shop.mainContent, "Pack_Medium").gameObject;
-			GameObject big = Build.Sprite("Gems_BigPack", shop.mainContent, "Pack_Big").gameObject;
+			GameObject small = Pack("Gems_SmallPack", shop, "Pack_Small");
+			GameObject medium = Pack("Gems_MediumPack", shop, "Pack_Medium");
+			GameObject big = Pack("Gems_BigPack", shop, "Pack_Big");
 			shop.lbl_option1Amount = Build.Label("Amount", small);
 			shop.lbl_option1Cost = Build.Label("Cost", small);
 			shop.lbl_option2Amount = Build.Label("Amount", medium);
@@ -319,9 +351,16 @@ namespace Host {
 			return shop;
 		}
 
+		// A gem pack: its tap asks to buy it
+		internal static GameObject Pack (string name, GemShopController shop, string spriteName) {
+			GameObject pack = Build.Button(name, shop.mainContent, spriteName);
+			return pack.OnClick(shop, "OnClickBuyGem", pack);
+		}
+
 		static JournalShopController Journal (GameObject ui) {
 			GameObject win = Window("Journal", ui);
 			JournalShopController journal = win.Add<JournalShopController>();
+			Close(win, journal, "OnClickQuit");
 			journal.shopId = 4;
 			journal.xmlMonsters = Build.Data("monsters.xml");
 			journal.toggleAchievements = Toggle("AchievementsToggle", win, true);
@@ -373,11 +412,12 @@ namespace Host {
 
 		// The prize chest on the map and its screen
 		static void PrizeChest (GameObject ui, GameObject map) {
-			PrizeController prize = Build.Sprite("PrizeChest", map, "Icon_Chest").gameObject.Add<PrizeController>();
+			PrizeController prize = Build.Button("PrizeChest", map, "Icon_Chest").Add<PrizeController>();
+			prize.gameObject.OnClick(prize, "Init");
 			prize.prizeScreen = Build.Sprite("PrizeScreen", ui, "Bg_Prize").gameObject.Inactive();
 			prize.sprChestClosed = Build.Sprite("ChestClosed", prize.prizeScreen, "Chest_Closed").gameObject;
 			prize.sprChestOpen = Build.Sprite("ChestOpen", prize.prizeScreen, "Chest_Open").gameObject;
-			prize.buttonClaim = Build.Sprite("Claim", prize.prizeScreen, "Btn_Claim").gameObject;
+			prize.buttonClaim = Build.Button("Claim", prize.prizeScreen, "Btn_Claim").OnClick(prize, "OnClickClaim");
 			prize.sprRewardGem1 = Build.Sprite("Gems10", prize.prizeScreen, "Reward_Gem10").gameObject.Inactive();
 			prize.sprRewardGem2 = Build.Sprite("Gems20", prize.prizeScreen, "Reward_Gem20").gameObject.Inactive();
 			prize.sprRewardHPPotion = Build.Sprite("HpPotion", prize.prizeScreen, "Reward_HPPotion").gameObject.Inactive();

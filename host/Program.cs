@@ -67,11 +67,8 @@ namespace Host {
 			case "press": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
 			case "move": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
 			case "release": Input.SetMouse(0, false, Input.mousePosition); break;
-			case "click":
-				if (a.Length == 2) UICamera.Click(Find(a[1]));
-				else Call(Find(a[1]), a[2], a.Length > 3 ? a[3] : null);
-				break;
-			case "uipress": UICamera.Press(Find(a[1])); break;
+			case "click": UICamera.Click(Button(a[1])); break;
+			case "uipress": UICamera.Press(Button(a[1])); break;
 			case "uirelease": UICamera.Release(Find(a.Length > 2 ? a[2] : a[1])); break;
 			case "uidrag": UICamera.Drag(new Vector2(Number(a[2]), Number(a[3]))); break;
 			case "show": Show(a.Length > 1 ? Find(a[1]) : null); return;
@@ -108,26 +105,21 @@ namespace Host {
 			return false;
 		}
 
-		/// <summary>Taps the button wired to METHOD of the object: calls it with the argument.</summary>
-		static void Call (GameObject go, string method, string arg) {
-			foreach (Component c in go.GetComponents<Component>()) {
-				MethodInfo m = Array.Find(c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
-					x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-				if (m == null) continue;
-				ParameterInfo[] ps = m.GetParameters();
-				object[] args = new object[ps.Length];
-				if (ps.Length > 0) {
-					Type t = ps[0].ParameterType;
-					if (t == typeof(GameObject)) args[0] = Find(arg);
-					else if (typeof(Component).IsAssignableFrom(t)) args[0] = Find(arg).GetComponent(t);
-					else if (t == typeof(string)) args[0] = arg;
-					else args[0] = Convert.ChangeType(arg, t, CultureInfo.InvariantCulture);
-				}
-				try { m.Invoke(c, args); }
-				catch (TargetInvocationException e) { Console.WriteLine("Exception in " + method + ": " + e.InnerException); }
-				return;
-			}
-			throw new ArgumentException(go.name + " has no " + method);
+		/// <summary>The active, shown button NAME: an enabled collider, a visible widget, and a script that takes its taps.</summary>
+		static GameObject Button (string name) {
+			GameObject go = Find(name);
+			Collider c = go.GetComponent<Collider>();
+			UIWidget w = go.GetComponent<UIWidget>();
+			if (c == null || !c.enabled || (w != null && (!w.enabled || w.alpha <= 0))) throw new ArgumentException(name + " is not a button that shows");
+			if (!Array.Exists(go.GetComponents<MonoBehaviour>(), b => Takes(b.GetType(), "OnClick") || Takes(b.GetType(), "OnPress")))
+				throw new ArgumentException("a tap on " + name + " reaches nothing");
+			return go;
+		}
+
+		static bool Takes (Type t, string message) {
+			for (; t != typeof(MonoBehaviour); t = t.BaseType)
+				if (t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return true;
+			return false;
 		}
 
 		/// <summary>Prints what the screen shows: the active labels' text and the sprites' names and fill.</summary>

@@ -384,6 +384,7 @@ public class GUIController : MonoBehaviour {
 	}
 	public void OnClickResume() {
 		panel_Pause.SetActive(false);
+		activeWindows.Remove(panel_Pause);
 		// PauseGame is called again here to resume, so it is used as a toggle.
 		game.PauseGame();
 		panel_Hud.SetActive(true);

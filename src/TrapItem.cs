@@ -36,11 +36,8 @@ public class TrapItem : MonoBehaviour
         dragDrop = GetComponent<UIDragDropItem>();
 
 		if (onTrapEvent == null) onTrapEvent = callback;
-        // SetupInfo runs here before currentLevel is loaded, so upgrades are not applied until
-        // SetupInfo is called again.
+        currentLevel = PlayerPrefs.GetInt(PrefsKeys.TrapLevel(trapInfo[0][0]));
         SetupInfo();
-
-        currentLevel = PlayerPrefs.GetInt(PrefsKeys.TrapLevel(id.ToString()));
 	}
 	
     //-------------------------------------------------------

@@ -82,6 +82,7 @@ public class TutorialLevel1 : MonoBehaviour
 		else
 		{
 			game.tutorialActive = false;
+			guiController.SetupSkillStatus();
 			
 			game.GetComponent<InputHandler>().allowInput = true;
 			gameObject.SetActive(false);

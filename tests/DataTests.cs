@@ -18,7 +18,7 @@ public class DataTests {
 	[Fact]
 	public void ALevelSetsUpTrapsHeroSkillsMonstersPotionsAndAchievementsFromTheirData () {
 		Fresh("Level1", FirstPlay + " TutorialCompletedLevel_1=1 TrapLevel_1=4 TrapLevel_10=2 TrapLevel_8=3 Skill2Status_1=1 SkillLevel_1_2=2 SkillLevel_2_2=3");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "wait 0.5");
+		Do("wait 0.5", "click BtnNo", "wait 0.5");
 		Assert.Equal(new[] { "25", "15", "10" }, new[] { Text("BtnTrap1/Cost"), Text("BtnTrap2/Cost"), Text("BtnTrap3/Cost") });
 		Place(1, -4.5f, -2.75f);
 		Place(3, -8, 0);
@@ -60,7 +60,7 @@ public class DataTests {
 		int[][] counts = { new[] { 3, 5, 14 }, new[] { 2, 4, 12 }, new[] { 3, 6, 20 } }, unlocks = { new[] { 7, 9, 11 }, new[] { 2, 4, 12 }, new[] { 3, 5, 6 } };
 		for (int level = 1; level <= 3; level++) {
 			Fresh("Level" + level, FirstPlay + " TutorialCompletedLevel_1=1 TutorialCompletedLevel_2=1");
-			if (level == 1) Do("wait 0.5", "click RepeatTutorial OnClickNo");
+			if (level == 1) Do("wait 0.5", "click BtnNo");
 			HashSet<int> lanes = new HashSet<int>();
 			int waves = 0, kills = 0;
 			for (int i = 0; i < 80 && !Shown("RewardVictory"); i++) {

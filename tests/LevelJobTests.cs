@@ -32,17 +32,17 @@ public class LevelJobTests {
 	[Fact]
 	public void StartShowsTheHeroTheCameraOnHimTheHudAndTheBag () {
 		Fresh("Level1", Played);
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "wait 0.5");
+		Do("wait 0.5", "click BtnNo", "wait 0.5");
 		Assert.Equal(new Vector3(0, 0, -2), At("Warrior(Clone)"));
 		Assert.Equal(new[] { "100", "10", "Wave 0", "3", "30" }, new[] { Text("PanelHud/Gold"), Text("PanelHud/Defense"), Text("PanelHud/Wave"), Text("BtnHpPotion/Amount"), Text("BtnTrap1/Cost") });
 		Assert.True(Shown("PanelHud/BtnSkill1"));
 		Do("axis 1 0", "wait 1", "axis 0 0");
 		Assert.True(At("Warrior(Clone)").x > 1);
 		Assert.Equal(At("Warrior(Clone)"), At("CameraRig"));
-		Do("click Bag ShowBackpack");
+		Do("click BtnBag");
 		Assert.True(Shown("Bag/BtnBagClose"));
 		Assert.Equal(Vector3.zero, Program.Find("BagWindow").transform.localPosition);
-		Do("click Bag HideBackpack");
+		Do("click BtnBagClose");
 		Assert.True(Shown("Bag/BtnBag"));
 		Assert.NotEqual(Vector3.zero, Program.Find("BagWindow").transform.localPosition);
 	}
@@ -50,21 +50,21 @@ public class LevelJobTests {
 	[Fact]
 	public void WavesLeakCostDefencePayTheirBonusAndNoDefenceLeftIsDefeat () {
 		Fresh("Level1", Played);
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "axis 0 -1", "wait 1", "axis 0 0", "button ReleaseWave", "wait 0.5");
+		Do("wait 0.5", "click BtnNo", "axis 0 -1", "wait 1", "axis 0 0", "button ReleaseWave", "wait 0.5");
 		Assert.Equal(1, Program.Find("PanelHud/NextWave").GetComponent<UILabel>().alpha);
 		Assert.True(Enemies().Single().x < -14);
 		Do("wait 14");
 		Assert.Equal(new[] { "7", "130", "Wave 1 / 5" }, new[] { Text("PanelHud/Defense"), Text("PanelHud/Gold"), Text("PanelHud/Wave") });
 		Assert.All(Enemies(), e => Assert.True(e.x > 12));
 		Assert.True(Shown("PanelHud/BtnReleaseWave"));
-		Do("click GUI OnClickReleaseWave", "wait 30");
+		Do("click BtnReleaseWave", "wait 30");
 		Assert.True(Shown("GUI/RewardDefeat"));
 	}
 
 	[Fact]
 	public void PlacingATrapPaysItsCostTooLittleGoldIsRefusedAndSellingRefunds () {
 		Fresh("Level1", Played + "SelectedTrapSlot_3=9 TrapStatus_9=2");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "wait 0.5");
+		Do("wait 0.5", "click BtnNo", "wait 0.5");
 		Place(1, 0, -2.75f);
 		Assert.Equal("70", Text("PanelHud/Gold"));
 		Assert.True(Shown("TrapDartWall(Clone)"));
@@ -76,9 +76,9 @@ public class LevelJobTests {
 		Place(3, 4, 0);
 		Assert.Equal("25", Text("PanelHud/Gold"));
 		Assert.False(Shown("TrapBearTrap(Clone)"));
-		Do("click GUI OnPressTrap1");
+		Do("uipress BtnTrap1");
 		Assert.Equal("Icon_Trap1_Up", Sprite("BtnTrap1"));
-		Do("click GUI OnClickRemoveTrap", "press 4 0", "wait 0.1", "release", "wait 0.1");
+		Do("uirelease BtnTrap1", "click BtnSellTrap", "press 4 0", "wait 0.1", "release", "wait 0.1");
 		Assert.Equal("45", Text("PanelHud/Gold"));
 		Assert.False(Shown("TrapGummyFloor(Clone)"));
 	}
@@ -87,7 +87,7 @@ public class LevelJobTests {
 	[Fact]
 	public void TrapsHoldDamageThrowIntoThePitAndAKillPaysGold () {
 		Fresh("Level1", Played + "SelectedTrapSlot_0=3 SelectedTrapSlot_1=8 SelectedTrapSlot_2=9 TrapStatus_3=2 TrapStatus_9=2");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "axis 0 -1", "wait 1", "axis 0 0");
+		Do("wait 0.5", "click BtnNo", "axis 0 -1", "wait 1", "axis 0 0");
 		Place(1, -4.5f, -2.75f);
 		Place(2, -8, 0);
 		Place(3, 7, 0);
@@ -147,12 +147,12 @@ public class LevelJobTests {
 		Assert.Equal(2, Pref("ItemAmount_2"));
 		Do("wait 9", "button HPPotion");
 		Assert.True(Shown("GUI/PopupAmount"));
-		Do("click PopupAmount OnClickBuy");
+		Do("click PopupAmount/BtnBuy");
 		Assert.Equal(1, Pref("ItemAmount_1"));
 		Assert.Equal(5, Pref("GemPoints"));
 		Do("wait 8");
 		Assert.True(Shown("GUI/RespawnWindow"));
-		Do("click GUI OnClickRespawnItem", "wait 0.1");
+		Do("click BtnRespawnItem", "wait 0.1");
 		Assert.False(Shown("GUI/RespawnWindow"));
 		Assert.Equal(1, Fill("HpBar"));
 		Assert.Equal(0, Pref("ItemAmount_3"));
@@ -161,7 +161,7 @@ public class LevelJobTests {
 	[Fact]
 	public void PauseStopsTimeTogglesSoundTurnsTheCameraQuitsAndLLoses () {
 		Fresh("Level3", FirstPlay);
-		Do("wait 0.5", "button ReleaseWave", "wait 2", "click GUI OnClickOption");
+		Do("wait 0.5", "button ReleaseWave", "wait 2", "click BtnOptions");
 		Assert.True(Shown("GUI/PanelPause"));
 		Assert.False(Shown("GUI/PanelHud"));
 		Vector3[] enemies = Enemies();
@@ -169,17 +169,17 @@ public class LevelJobTests {
 		Do("wait 3", "click ToggleMusic", "click ToggleAudio");
 		Assert.Equal(enemies, Enemies());
 		Assert.Equal(new[] { !music, !sound }, new[] { Shown("ToggleMusic/On"), Shown("ToggleAudio/On") });
-		Do("click GUI OnClickResume", "wait 0.5");
+		Do("click BtnResume", "wait 0.5");
 		Assert.True(Shown("GUI/PanelHud"));
 		Assert.NotEqual(enemies, Enemies());
-		Do("click GUI OnClickOption", "button Pause");
+		Do("click BtnOptions", "button Pause");
 		Assert.True(Shown("GUI/PanelHud"));
 		float turn = Program.Find("CameraRig").transform.eulerAngles.y;
-		Do("click GUI OnClickTurnLeft");
+		Do("click BtnTurnLeft");
 		Assert.Equal((turn + 270) % 360, Program.Find("CameraRig").transform.eulerAngles.y, 2);
 		Do("button TurnCamRight", "button TurnCamRight");
 		Assert.Equal((turn + 90) % 360, Program.Find("CameraRig").transform.eulerAngles.y, 2);
-		Do("click GUI OnClickOption", "click GUI OnClickQuit", "wait 0.1");
+		Do("click BtnOptions", "click BtnQuit", "wait 0.1");
 		Assert.Equal("MapMenu", Engine.loadedScene);
 		Do("load Level3", "wait 0.5", "key L", "wait 4.5");
 		Assert.True(Shown("GUI/RewardDefeat"));
@@ -188,7 +188,7 @@ public class LevelJobTests {
 	[Fact]
 	public void VictoryGivesStarsGemsXpALevelTheUnlocksAndAchievementsAndReplays () {
 		Fresh("Level1", Played + "xpPoints=50");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "axis -1 0", "wait 1.5", "axis 0 0");
+		Do("wait 0.5", "click BtnNo", "axis -1 0", "wait 1.5", "axis 0 0");
 		FightWave();
 		FightWave();
 		FightWave();
@@ -202,7 +202,7 @@ public class LevelJobTests {
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { Pref("TrapStatus_7"), Pref("TrapStatus_9"), Pref("TrapStatus_11") });
 		Assert.Equal(3, Program.Find("RewardVictory/Achievements").transform.childCount);
 		Assert.Equal(2, Pref("AchievementStatus_1"));
-		Do("click RewardVictory OnClickReplay", "wait 0.1");
+		Do("click RewardVictory/BtnReplay", "wait 0.1");
 		Assert.Equal("Level1", Engine.loadedScene);
 		Assert.False(Shown("RewardVictory"));
 	}
@@ -210,7 +210,7 @@ public class LevelJobTests {
 	[Fact]
 	public void DefeatGivesXpAchievementsAnOfferAndReplaysGoesToTheMapOrThePotionShop () {
 		Fresh("Level1", Played + "xpPoints=50");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "axis -1 0", "wait 1.5", "axis 0 0");
+		Do("wait 0.5", "click BtnNo", "axis -1 0", "wait 1.5", "axis 0 0");
 		FightWave();
 		Do("key L", "wait 4.5");
 		Assert.Equal("1", Text("RewardDefeat/Wave"));
@@ -219,12 +219,12 @@ public class LevelJobTests {
 		Assert.Equal(2, Pref("AchievementStatus_1"));
 		Assert.Equal(Text("RewardDefeat/Gems"), Pref("GemPoints").ToString());
 		Assert.True(Shown("RewardDefeat/Offer/StoreItem(Clone)"));
-		Do("click RewardDefeat OnClickReplay", "wait 0.1");
+		Do("click RewardDefeat/BtnReplay", "wait 0.1");
 		Assert.True(Shown("GUI/RepeatTutorial"));
-		Do("click RepeatTutorial OnClickNo", "key L", "wait 4.5", "click RewardDefeat OnClickMenu", "wait 0.5");
+		Do("click BtnNo", "key L", "wait 4.5", "click RewardDefeat/BtnMap", "wait 0.5");
 		Assert.Equal("MapMenu", Engine.loadedScene);
 		Assert.False(Shown("PotionShop"));
-		Do("click Map OnClickPlayLevel", "wait 0.5", "click RepeatTutorial OnClickNo", "key L", "wait 4.5", "click RewardDefeat OnClickPowerUp", "wait 0.5");
+		Do("click LevelInfo/BtnPlay", "wait 0.5", "click BtnNo", "key L", "wait 4.5", "click BtnPowerUp", "wait 0.5");
 		Assert.True(Shown("PotionShop"));
 	}
 
@@ -233,10 +233,10 @@ public class LevelJobTests {
 		Fresh("Level1", FirstPlay + " SelectedTrapSlot_3=9 TrapStatus_9=2 Skill2Status_1=1");
 		Do("wait 2.5");
 		Assert.Equal(new[] { "Tip_L1_1" }, Tips());
-		Do("click GUI OnClickNextTutorial", "wait 2.5", "click GUI OnClickNextTutorial", "wait 2.5");
+		Do("click Tip_L1_1", "wait 2.5", "click Tip_L1_2", "wait 2.5");
 		Assert.Contains("Tip_L1_3", Tips());
 		Assert.False(Shown("PanelHud/TrapDock"));
-		Do("click GUI OnClickNextTutorial", "click GUI OnClickNextTutorial", "click GUI OnClickNextTutorial", "click GUI OnClickNextTutorial");
+		Do("click Tip_L1_3", "click Tip_L1_4", "click Tip_L1_5", "click Tip_L1_6");
 		Assert.True(Shown("PanelHud/TrapDock"));
 		Assert.Contains("Tip_L1_7", Tips());
 		Place(4, 7, 0);
@@ -256,7 +256,7 @@ public class LevelJobTests {
 		Assert.Contains("Tip_LowHp", Tips());
 		Do("wait 7.5");
 		Assert.Contains("Tip_Death", Tips());
-		Do("load Level1", "wait 0.5", "click RepeatTutorial OnClickYes", "wait 2.5");
+		Do("load Level1", "wait 0.5", "click BtnYes", "wait 2.5");
 		Assert.Equal(new[] { "Tip_L1_1" }, Tips());
 		Do("load Level2", "wait 0.5");
 		Assert.False(Shown("PanelHud/BtnSkill2"));
@@ -285,7 +285,7 @@ public class LevelJobTests {
 		Assert.Equal(4, Pref("Achievement_enemyDeaths"));
 		Assert.Equal("First Blood", Text("RewardDefeat/Achievements/RewardAchievementBlock(Clone)/Title"));
 		Assert.Equal(new[] { 2, 2, 0 }, new[] { Pref("AchievementStatus_5"), Pref("AchievementStatus_1"), Pref("AchievementStatus_2") });
-		Do("click RewardDefeat OnClickMenu", "wait 0.5", "click Map OnClickJournal", "wait 0.5");
+		Do("click RewardDefeat/BtnMap", "wait 0.5", "click BtnJournal", "wait 0.5");
 		string[] unlocked = Program.Find("AchievementsTable").GetComponentsInChildren<AchievementObject>().Where(a => !a.lockedIcon.activeSelf).Select(a => a.lbl_Title.text).ToArray();
 		Assert.Equal(new[] { "First Blood", "Trapper" }, unlocked);
 	}

@@ -10,57 +10,57 @@ public class MenuJobTests {
 	[Fact]
 	public void FirstStartWritesTheProgressAndPlayOpensLevel1ThenTheMap () {
 		Fresh("MenuSplash", "");
-		Do("click MenuSplash OnClickPlay", "wait 0.2");
+		Do("click BtnPlay", "wait 0.2");
 		Assert.Equal("Level1", Engine.loadedScene);
 		Assert.Equal(new[] { 1, 10, 8 }, new[] { Pref("SelectedTrapSlot_0"), Pref("SelectedTrapSlot_1"), Pref("SelectedTrapSlot_2") });
 		Assert.Equal(2, Pref("TrapStatus_8"));
 		Assert.Equal(3, Pref("ItemAmount_2"));
 		Fresh("MenuSplash", null);
-		Do("click MenuSplash OnClickPlay", "wait 0.2");
+		Do("click BtnPlay", "wait 0.2");
 		Assert.Equal("MapMenu", Engine.loadedScene);
 	}
 
 	[Fact]
 	public void OptionsToggleCreditsResetAndQuit () {
 		Fresh("MenuSplash", FirstPlay + " GemPoints=50");
-		Do("click MenuSplash OnClickMusic");
+		Do("click MusicToggle");
 		Assert.True(Shown("MusicToggle/Off"));
-		Do("click MenuSplash OnClickCredits");
+		Do("click BtnCredits");
 		Assert.False(Shown("MainMenu"));
-		Do("click MenuSplash OnClickDoneCredits", "click MenuSplash OnClickResetData");
+		Do("click BtnDone", "click BtnResetData");
 		Assert.True(Shown("MainMenu"));
 		Assert.Equal(0, Pref("GemPoints"));
 		Assert.Equal(1, Pref("SelectedTrapSlot_0"));
 		Do("button Pause");
 		Assert.True(Shown("QuitPopup"));
-		Do("click MenuSplash OnCancelQuit");
+		Do("click BtnNo");
 		Assert.False(Shown("QuitPopup"));
-		Do("button Pause", "click MenuSplash OnConfirmQuit");
+		Do("button Pause", "click BtnYes");
 		Assert.True(Engine.quit);
 	}
 
 	[Fact]
 	public void LevelMapShowsPinsStarsAndPlaysTheChosenLevel () {
 		Fresh("MenuSplash", FirstPlay + " StarsOnLevel_1=2 SceneryLevelProfile=2 SceneryLevelMap=1 CharLevel_1=2 xpPoints=45");
-		Do("click MenuSplash OnClickPlay", "wait 1");
+		Do("click BtnPlay", "wait 1");
 		Assert.Equal("2", Text("Map/HeroLevel"));
 		Assert.Equal("2 / 9", Text("Map/Stars"));
 		Assert.Equal(2, System.Array.FindAll(new[] { "Star1", "Star2", "Star3" }, s => Shown("Pin1/Banner/" + s + "/Earned")).Length);
 		Do("click Pin1");
 		Assert.Equal("Goblin Pass", Text("LevelInfo/LevelName"));
-		Do("click Map OnClickPlayLevel", "wait 0.2");
+		Do("click LevelInfo/BtnPlay", "wait 0.2");
 		Assert.Equal("Level1", Engine.loadedScene);
 	}
 
 	[Fact]
 	public void TrapShopBuysUpgradesResetsAndSlotsATrap () {
 		Fresh("MenuSplash", Map + "StarsOnLevel_1=3 StarsOnLevel_2=1 SceneryLevelProfile=3 TrapStatus_2=1 GemPoints=50");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickTrapsShop", "wait 0.2", "click TrapGrid/2", "click TrapShop OnClickBuyTrap");
+		Do("click BtnPlay", "wait 1", "click BtnTrapShop", "wait 0.2", "click TrapGrid/2", "click BuyTrap");
 		Assert.Equal(2, Pref("TrapStatus_2"));
 		Assert.Equal("10", Text("Map/Gems"));
-		Do("click TrapShop OnClickBuyUpgrade");
+		Do("click TrapShop/Upgrade");
 		Assert.Equal(1, Pref("TrapLevel_2"));
-		Do("click TrapShop OnClickReset");
+		Do("click TrapShop/Reset");
 		Assert.Equal(0, Pref("TrapLevel_2"));
 		Do("uipress TrapGrid/2", "uirelease TrapGrid/2 Slot4");
 		Assert.Equal(2, Pref("SelectedTrapSlot_3"));
@@ -69,12 +69,12 @@ public class MenuJobTests {
 	[Fact]
 	public void SkillShopSpendsAPointPerLevelAndResetGivesThemBack () {
 		Fresh("MenuSplash", Map + "CharLevel_1=3");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickSkillsShop", "wait 0.1");
+		Do("click BtnPlay", "wait 1", "click BtnSkillShop", "wait 0.1");
 		Assert.Equal("2", Text("SkillShop/SkillPoints"));
-		Do("click Tree1/Node1", "click SkillShop OnClickUpgrade");
+		Do("click Tree1/Node1", "click NodeInfo/Upgrade");
 		Assert.Equal("1", Text("SkillShop/SkillPoints"));
 		Assert.Equal(1, Pref(PrefsKeys.SkillLevel(1, 1)));
-		Do("click SkillShop OnClickReset1");
+		Do("click BtnReset1");
 		Assert.Equal("2", Text("SkillShop/SkillPoints"));
 		Assert.Equal(0, Pref(PrefsKeys.SkillLevel(1, 1)));
 	}
@@ -82,11 +82,11 @@ public class MenuJobTests {
 	[Fact]
 	public void PotionShopBuysWithGemsAndTooFewOpensTheGemShop () {
 		Fresh("MenuSplash", Map + "GemPoints=30");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickConsumablesShop", "wait 0.1",
-			"click ItemGrid/1 OnClickBuyItem", "click AmountPopup OnClickPlus", "click AmountPopup OnClickBuy");
+		Do("click BtnPlay", "wait 1", "click BtnPotionShop", "wait 0.1",
+			"click ItemGrid/1", "click AmountPopup/BtnPlus", "click AmountPopup/BtnBuy");
 		Assert.Equal(5, Pref("ItemAmount_1"));
 		Assert.Equal(20, Pref("GemPoints"));
-		Do("click ItemGrid/3 OnClickBuyItem", "click AmountPopup OnClickPlus", "click AmountPopup OnClickPlus", "click AmountPopup OnClickBuy", "wait 0.1");
+		Do("click ItemGrid/3", "click AmountPopup/BtnPlus", "click AmountPopup/BtnPlus", "click AmountPopup/BtnBuy", "wait 0.1");
 		Assert.True(Shown("GemShop"));
 		Assert.Equal(0, Pref("ItemAmount_3"));
 	}
@@ -94,8 +94,8 @@ public class MenuJobTests {
 	[Fact]
 	public void GemShopPurchaseIsAnsweredUnpaidAndAddsNoGems () {
 		Fresh("MenuSplash", Map + "GemPoints=20");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickGemShop", "wait 0.1",
-			"click GemShop OnClickBuyGem Gems_BigPack", "wait 0.2");
+		Do("click BtnPlay", "wait 1", "click BtnGemShop", "wait 0.1",
+			"click Gems_BigPack", "wait 0.2");
 		Assert.Equal(20, Pref("GemPoints"));
 		Assert.Equal("20", Text("Map/Gems"));
 	}
@@ -103,7 +103,7 @@ public class MenuJobTests {
 	[Fact]
 	public void JournalShowsAchievementsAndTheEnemiesData () {
 		Fresh("MenuSplash", Map + "AchievementStatus_1=2");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickJournal", "wait 0.1");
+		Do("click BtnPlay", "wait 1", "click BtnJournal", "wait 0.1");
 		Assert.Equal(15, Program.Find("AchievementsTable").transform.childCount);
 		Do("click EnemiesToggle", "click Giants/Expand", "click Cyclops");
 		Assert.Contains(Program.ScreenLines(Program.Find("EnemyInfo")), l => l.Contains("HP: 250"));
@@ -112,7 +112,7 @@ public class MenuJobTests {
 	[Fact]
 	public void PrizeChestClaimIsSaved () {
 		Fresh("MenuSplash", Map);
-		Do("click MenuSplash OnClickPlay", "wait 1", "click PrizeChest Init", "click PrizeChest OnClickClaim");
+		Do("click BtnPlay", "wait 1", "click PrizeChest", "click Claim");
 		int items = Pref("GemPoints") + Pref("ItemAmount_1") + Pref("ItemAmount_2") + Pref("ItemAmount_3") + Pref("ItemAmount_4");
 		Assert.True(items > 6);
 	}

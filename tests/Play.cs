@@ -22,6 +22,7 @@ static class Play {
 		GeneralConfig.allowAudio = GeneralConfig.allowMusic = true;
 		GeneralConfig.unlockedTrap = false;
 		Engine.Reset();
+		UnityEngine.Random.InitState(1);
 		Program.Start(scene);
 	}
 
@@ -43,6 +44,6 @@ static class Play {
 
 	/// <summary>Places the trap of a slot (1..4) on the node at world (x, z), as the player drags it there.</summary>
 	public static void Place (int slot, float x, float z) {
-		Do("click GUI OnPressTrap" + slot, "press " + x + " " + z, "move " + x + " " + z, "wait 0.1", "release", "click GUI OnReleaseTrap" + slot);
+		Do("uipress BtnTrap" + slot, "press " + x + " " + z, "move " + x + " " + z, "wait 0.1", "release", "uirelease BtnTrap" + slot);
 	}
 }

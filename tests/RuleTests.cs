@@ -94,20 +94,20 @@ public class RuleTests {
 	[Fact]
 	public void ASoldTrapRefundsThreeQuartersOnceItHasFired () {
 		Fresh("Level1", FirstPlay + " TutorialCompletedLevel_1=1");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "axis 1 -1", "wait 2", "axis 0 0");
+		Do("wait 0.5", "click BtnNo", "axis 1 -1", "wait 2", "axis 0 0");
 		Place(1, -4, -2.75f);
 		Do("button ReleaseWave", "wait 6");
 		Kill(9);
 		Do("wait 3.5");
 		int gold = int.Parse(Text("PanelHud/Gold"));
-		Do("click GUI OnClickRemoveTrap", "press -4 -2.75", "wait 0.1", "release", "wait 0.1");
+		Do("click BtnSellTrap", "press -4 -2.75", "wait 0.1", "release", "wait 0.1");
 		Assert.Equal(gold + 22, int.Parse(Text("PanelHud/Gold")));
 	}
 
 	[Fact]
 	public void VictoryStarsFollowTheDefenceLeftAndNewStarsAddTheirXp () {
 		Fresh("Level1", FirstPlay + " TutorialCompletedLevel_1=1 StarsOnLevel_1=1 xpPoints=90 TrapStatus_9=2");
-		Do("wait 0.5", "click RepeatTutorial OnClickNo", "button ReleaseWave", "wait 3");
+		Do("wait 0.5", "click BtnNo", "button ReleaseWave", "wait 3");
 		foreach (Enemy e in Enemies()) e.transform.position = GameObject.Find("GoalPoint1").transform.position;
 		Do("wait 0.5");
 		Assert.Equal("7", Text("PanelHud/Defense"));
@@ -123,16 +123,16 @@ public class RuleTests {
 	[Fact]
 	public void TooFewGemsBuyNoTrapAndOnlyAPaidPackAddsGemsOnce () {
 		Fresh("MenuSplash", FirstPlay + " SceneryLevelMap=1 GemPoints=35 TrapStatus_2=1");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickTrapsShop", "wait 0.2", "click TrapGrid/2");
+		Do("click BtnPlay", "wait 1", "click BtnTrapShop", "wait 0.2", "click TrapGrid/2");
 		Assert.Equal("Big Bertha", Text("TrapShop/TrapName"));
 		HashSet<string> before = Saved();
-		Do("click TrapShop OnClickBuyTrap", "click TrapShop OnClickQuit", "click Map OnClickGemShop", "wait 0.1", "click GemShop OnClickBuyGem Gems_SmallPack", "wait 0.2");
+		Do("click BuyTrap", "click TrapShop/BtnClose", "click BtnGemShop", "wait 0.1", "click Gems_SmallPack", "wait 0.2");
 		PurchaseController.instance.Process();
 		Do("wait 0.2");
 		Assert.Empty(Changes(before));
 		OnePF.OpenIAB.testPurchasesPaid = true;
 		try {
-			Do("click GemShop OnClickBuyGem Gems_SmallPack", "wait 0.2");
+			Do("click Gems_SmallPack", "wait 0.2");
 			PurchaseController.instance.Process();
 			Do("wait 0.2");
 		} finally { OnePF.OpenIAB.testPurchasesPaid = false; }
@@ -142,14 +142,14 @@ public class RuleTests {
 	[Fact]
 	public void EachSkillBranchAndTrapIsSavedUnderItsOwnKey () {
 		Fresh("MenuSplash", FirstPlay + " SceneryLevelMap=1 CharLevel_1=2 Skill2Status_1=1 GemPoints=50 TrapStatus_2=1 StarsOnLevel_1=3");
-		Do("click MenuSplash OnClickPlay", "wait 1", "click Map OnClickSkillsShop", "wait 0.1");
+		Do("click BtnPlay", "wait 1", "click BtnSkillShop", "wait 0.1");
 		HashSet<string> before = Saved();
-		Do("click Tree2/Node3", "click SkillShop OnClickUpgrade", "click Tree1/Node3", "click SkillShop OnClickUpgrade");
+		Do("click Tree2/Node3", "click NodeInfo/Upgrade", "click Tree1/Node3", "click NodeInfo/Upgrade");
 		Assert.Equal(new[] { "Achievement_skillPoints/warriorFrenzy=1", PrefsKeys.SkillLevel(2, 3) + "=1", "SpentSkillPoints=1" }, Changes(before));
 		Assert.Equal(0, Pref(PrefsKeys.SkillLevel(2, 1)) + Pref(PrefsKeys.SkillLevel(1, 3)));
-		Do("click SkillShop OnClickQuit", "click Map OnClickTrapsShop", "wait 0.2", "click TrapGrid/2");
+		Do("click SkillShop/BtnClose", "click BtnTrapShop", "wait 0.2", "click TrapGrid/2");
 		before = Saved();
-		Do("click TrapShop OnClickBuyTrap", "click TrapShop OnClickBuyUpgrade");
+		Do("click BuyTrap", "click TrapShop/Upgrade");
 		Assert.Equal(new[] { "GemPoints=10", "SpentStarPoints=1", PrefsKeys.TrapLevel("2") + "=1", PrefsKeys.TrapStatus("2") + "=2" }, Changes(before));
 	}
 

@@ -46,7 +46,6 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
-			Random.InitState(1);
 		}
 
 		internal static void Register (GameObject go) { if (!go.isAsset) objects.Add(go); }
@@ -495,7 +494,7 @@ namespace UnityEngine {
 		static void RunTimers () {
 			foreach (Timer t in timers.ToArray()) {
 				if (t.done || Time.time < t.due) continue;
-				if (t.owner != null && t.owner.destroyed) { t.done = true; continue; }
+				if ((object)t.owner != null && t.owner.destroyed) { t.done = true; continue; }
 				if (t.repeat > 0) t.due += t.repeat; else t.done = true;
 				if (t.action != null) t.action();
 				else Send(t.owner, t.method);

@@ -222,9 +222,9 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Random numbers from one seeded generator, so a run repeats.</summary>
+	/// <summary>Random numbers from one generator, seeded differently on each start (InitState fixes a seed).</summary>
 	public static class Random {
-		static System.Random rng = new System.Random(1);
+		static System.Random rng = new System.Random();
 		public static void InitState (int seed) { rng = new System.Random(seed); }
 		public static int Range (int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range (float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
