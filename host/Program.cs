@@ -67,7 +67,10 @@ namespace Host {
 			case "press": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
 			case "move": Input.SetMouse(0, true, new Vector3(Number(a[1]), Number(a[2]), 0)); break;
 			case "release": Input.SetMouse(0, false, Input.mousePosition); break;
-			case "click": UICamera.Click(Button(a[1])); break;
+			case "click":
+				if (a.Length > 2) throw new ArgumentException("click takes one button: " + line);
+				UICamera.Click(Button(a[1]));
+				break;
 			case "uipress": UICamera.Press(Button(a[1])); break;
 			case "uirelease": UICamera.Release(Find(a.Length > 2 ? a[2] : a[1])); break;
 			case "uidrag": UICamera.Drag(new Vector2(Number(a[2]), Number(a[3]))); break;

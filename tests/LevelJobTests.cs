@@ -36,6 +36,7 @@ public class LevelJobTests {
 		Assert.Equal(new Vector3(0, 0, -2), At("Warrior(Clone)"));
 		Assert.Equal(new[] { "100", "10", "Wave 0", "3", "30" }, new[] { Text("PanelHud/Gold"), Text("PanelHud/Defense"), Text("PanelHud/Wave"), Text("BtnHpPotion/Amount"), Text("BtnTrap1/Cost") });
 		Assert.True(Shown("PanelHud/BtnSkill1"));
+		Assert.False(Shown("PanelHud/BtnSkill2"));
 		Do("axis 1 0", "wait 1", "axis 0 0");
 		Assert.True(At("Warrior(Clone)").x > 1);
 		Assert.Equal(At("Warrior(Clone)"), At("CameraRig"));
@@ -83,7 +84,7 @@ public class LevelJobTests {
 		Assert.False(Shown("TrapGummyFloor(Clone)"));
 	}
 
-	// The bear trap bites (40 of 60 HP) and holds, the saw cuts (35), the spring throws into the pit, which kills and pays.
+	// The bear trap bites (40 of 60 HP) and holds, the saw cuts (35), the spring throws into the pit, which kills and pays; the cannon blasts.
 	[Fact]
 	public void TrapsHoldDamageThrowIntoThePitAndAKillPaysGold () {
 		Fresh("Level1", Played + "SelectedTrapSlot_0=3 SelectedTrapSlot_1=8 SelectedTrapSlot_2=9 TrapStatus_3=2 TrapStatus_9=2");
@@ -104,6 +105,13 @@ public class LevelJobTests {
 		Assert.Contains(Enemies(), e => e.y < -1 && e.z > 3);
 		Assert.Equal(1, Pref("Achievement_intoTheAbyss/springFloor"));
 		Assert.Equal("20", Text("PanelHud/Gold"));
+		// Big Bertha, facing east along the path, blasts two goblins (50 of 60 HP)
+		Fresh("Level1", Played + "SelectedTrapSlot_3=2 TrapStatus_2=2");
+		Do("wait 0.5", "click BtnNo", "axis 0 -1", "wait 1", "axis 0 0");
+		Place(4, -8.5f, -0.5f);
+		Turn(-6, -0.5f);
+		Do("button ReleaseWave", "wait 9.5");
+		Assert.Equal(2, Bars().Count(f => Mathf.Abs(f - 10 / 60f) < 0.01f));
 	}
 
 	[Fact]
@@ -169,10 +177,14 @@ public class LevelJobTests {
 		Do("wait 3", "click ToggleMusic", "click ToggleAudio");
 		Assert.Equal(enemies, Enemies());
 		Assert.Equal(new[] { !music, !sound }, new[] { Shown("ToggleMusic/On"), Shown("ToggleAudio/On") });
-		Do("click BtnResume", "wait 0.5");
+		Do("click BtnResume", "button Pause", "wait 0.5");
 		Assert.True(Shown("GUI/PanelHud"));
 		Assert.NotEqual(enemies, Enemies());
-		Do("click BtnOptions", "button Pause");
+		Do("click BtnOptions", "wait 0.5");
+		enemies = Enemies();
+		Do("wait 0.5");
+		Assert.Equal(enemies, Enemies());
+		Do("button Pause");
 		Assert.True(Shown("GUI/PanelHud"));
 		float turn = Program.Find("CameraRig").transform.eulerAngles.y;
 		Do("click BtnTurnLeft");

@@ -1,4 +1,5 @@
 // One test a job of the title menu and the level map (JOBS.md 1-9), played with the player's commands.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Host;
@@ -10,11 +11,9 @@ public class MenuJobTests {
 	[Fact]
 	public void FirstStartWritesTheProgressAndPlayOpensLevel1ThenTheMap () {
 		Fresh("MenuSplash", "");
+		Assert.Equal(FirstPlay.Split(' '), System.IO.File.ReadAllLines(PlayerPrefs.FilePath));
 		Do("click BtnPlay", "wait 0.2");
 		Assert.Equal("Level1", Engine.loadedScene);
-		Assert.Equal(new[] { 1, 10, 8 }, new[] { Pref("SelectedTrapSlot_0"), Pref("SelectedTrapSlot_1"), Pref("SelectedTrapSlot_2") });
-		Assert.Equal(2, Pref("TrapStatus_8"));
-		Assert.Equal(3, Pref("ItemAmount_2"));
 		Fresh("MenuSplash", null);
 		Do("click BtnPlay", "wait 0.2");
 		Assert.Equal("MapMenu", Engine.loadedScene);
@@ -54,8 +53,10 @@ public class MenuJobTests {
 
 	[Fact]
 	public void TrapShopBuysUpgradesResetsAndSlotsATrap () {
-		Fresh("MenuSplash", Map + "StarsOnLevel_1=3 StarsOnLevel_2=1 SceneryLevelProfile=3 TrapStatus_2=1 GemPoints=50");
-		Do("click BtnPlay", "wait 1", "click BtnTrapShop", "wait 0.2", "click TrapGrid/2", "click BuyTrap");
+		Fresh("MenuSplash", Map + "StarsOnLevel_1=3 StarsOnLevel_2=1 SceneryLevelProfile=3 TrapStatus_2=1 GemPoints=50 TrapStatus_7=2 TrapLevel_7=2");
+		Do("click BtnPlay", "wait 1", "click BtnTrapShop", "wait 0.2", "click TrapGrid/7");
+		Assert.Equal(new[] { "30", "1s" }, new[] { Text("TrapShop/Damage"), Text("TrapShop/Cooldown") });
+		Do("click TrapGrid/2", "click BuyTrap");
 		Assert.Equal(2, Pref("TrapStatus_2"));
 		Assert.Equal("10", Text("Map/Gems"));
 		Do("click TrapShop/Upgrade");
@@ -64,6 +65,8 @@ public class MenuJobTests {
 		Assert.Equal(0, Pref("TrapLevel_2"));
 		Do("uipress TrapGrid/2", "uirelease TrapGrid/2 Slot4");
 		Assert.Equal(2, Pref("SelectedTrapSlot_3"));
+		Do("uipress Slot1/Icon", "uirelease Slot1/Icon Slot4");
+		Assert.Equal(new[] { 2, 1 }, new[] { Pref("SelectedTrapSlot_0"), Pref("SelectedTrapSlot_3") });
 	}
 
 	[Fact]
@@ -98,6 +101,10 @@ public class MenuJobTests {
 			"click Gems_BigPack", "wait 0.2");
 		Assert.Equal(20, Pref("GemPoints"));
 		Assert.Equal("20", Text("Map/Gems"));
+		Do("click GemShop/BtnClose", "click BtnGemShop");
+		Assert.True(Shown("GemShop"));
+		Do("click GemShop/BtnClose", "click BtnTrapShop");
+		Assert.True(Shown("TrapShop"));
 	}
 
 	[Fact]
@@ -105,6 +112,7 @@ public class MenuJobTests {
 		Fresh("MenuSplash", Map + "AchievementStatus_1=2");
 		Do("click BtnPlay", "wait 1", "click BtnJournal", "wait 0.1");
 		Assert.Equal(15, Program.Find("AchievementsTable").transform.childCount);
+		Assert.Equal(new[] { "First Blood" }, Program.Find("AchievementsTable").GetComponentsInChildren<AchievementObject>().Where(a => !a.lockedIcon.activeSelf).Select(a => a.lbl_Title.text));
 		Do("click EnemiesToggle", "click Giants/Expand", "click Cyclops");
 		Assert.Contains(Program.ScreenLines(Program.Find("EnemyInfo")), l => l.Contains("HP: 250"));
 	}

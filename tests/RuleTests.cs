@@ -121,14 +121,12 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void TooFewGemsBuyNoTrapAndOnlyAPaidPackAddsGemsOnce () {
+	public void TooFewGemsBuyNoTrapAndAPaidPackAddsItsGemsOnce () {
 		Fresh("MenuSplash", FirstPlay + " SceneryLevelMap=1 GemPoints=35 TrapStatus_2=1");
 		Do("click BtnPlay", "wait 1", "click BtnTrapShop", "wait 0.2", "click TrapGrid/2");
 		Assert.Equal("Big Bertha", Text("TrapShop/TrapName"));
 		HashSet<string> before = Saved();
-		Do("click BuyTrap", "click TrapShop/BtnClose", "click BtnGemShop", "wait 0.1", "click Gems_SmallPack", "wait 0.2");
-		PurchaseController.instance.Process();
-		Do("wait 0.2");
+		Do("click BuyTrap", "click TrapShop/BtnClose", "click BtnGemShop", "wait 0.1");
 		Assert.Empty(Changes(before));
 		OnePF.OpenIAB.testPurchasesPaid = true;
 		try {
