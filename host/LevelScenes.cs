@@ -6,11 +6,11 @@
 //   Level3: SpawnPoint1/2 (-16, 0, -2)/(-16, 0, 2), GoalPoint1/2 (16, 0, -2)/(16, 0, 2);
 //   Waypoint1 (-16, 0, 0, the first, around the spawn points), Waypoint2 (0, 0, 0), Waypoint3
 //   (12, 0, 0), then the goal point(s);
-//   ground: x -20..20, z -20..20, top at y 0, but for the pit's hole beside the path: x 4..10,
-//   z 3..9 (the pit, PitCheck, is under it at y -6..-2);
+//   ground: x -20..20, z -20..20, top at y 0, closed by walls at its edges, but for the pit's
+//   hole beside the path: x 4..10, z 3..9 (the pit, PitCheck, is under it at y -6..-2);
 //   Grid1 (size-1 traps): 21 x 5 nodes, x -10..10, z -2..2, step 1, y 0.05;
 //   Grid2 (size-2 ground traps): 20 x 4 nodes, x -9.5..9.5, z -1.5..1.5, y 0.1;
-//   walls close the ground at its edges; a wall: x -6..6, z -3.5..-3, 3 high; Grid3 at its foot (z -2.75): 11 main nodes x -5..5 and 10
+//   wall: x -6..6, z -3.5..-3, 3 high; Grid3 at its foot (z -2.75): 11 main nodes x -5..5 and 10
 //   aux nodes x -4.5..4.5 (where the size-2 wall traps go), the traps facing north (+z).
 using System.Collections.Generic;
 using UnityEngine;
