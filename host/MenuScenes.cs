@@ -182,6 +182,8 @@ namespace Host {
 			shop.xml = Build.Data("traps.xml");
 			shop.lbl_gems = Build.Label("Gems", win);
 			shop.tutorialGuide = Guide("TrapTips", win, 3);
+			Build.Button("BtnHelp", win, "Btn_Help").OnClick(shop, "OnClickHelp");
+			Build.Button("BtnGemShop", win, "Btn_GemShop").OnClick(shop, "OnClickGemShop");
 			shop.trapItemPrefab = TrapItemPrefab();
 			shop.trapGrid = Build.Obj("TrapGrid", win).Add<UIGrid>();
 			shop.trapGrid.maxPerLine = 4;
@@ -255,6 +257,7 @@ namespace Host {
 			shop.shopId = 3;
 			shop.xmlSkills = Build.Data("skills.xml");
 			shop.tutorialGuide = Guide("SkillTips", win, 3);
+			Build.Button("BtnHelp", win, "Btn_Help").OnClick(shop, "OnClickHelp");
 			shop.lbl_spPoints = Build.Label("SkillPoints", win);
 			shop.nodes1 = Tree("Tree1", win);
 			shop.nodes2 = Tree("Tree2", win);

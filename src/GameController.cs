@@ -172,10 +172,10 @@ public class GameController : MonoBehaviour {
 			audioController.PlayAudio("LoseShield");
 			player.RemoveEnemyFromTargets(unit);
 			unit.gameObject.SetActive(false);
+			// Loss fires once, when a leak takes the defence points from above zero to zero or below.
+			bool wasDefended = waveHandler.currentDefensePoints > 0;
 			waveHandler.currentDefensePoints -= unit.ShieldValue;
-			// Loss fires when defence points reach zero or below. Further leaks can call GameOver
-			// again.
-			if(waveHandler.currentDefensePoints <= 0){
+			if(wasDefended && waveHandler.currentDefensePoints <= 0){
 				GameOver("Lose");
 			}
 			waveHandler.enemiesOnLevel -= 1;

@@ -41,6 +41,12 @@ public class MenuSplash : MonoBehaviour {
 		}
 	}
 	
+	void Start () {
+		toogle_Music.ToggleTo(GeneralConfig.allowMusic);
+		toogle_Audio.ToggleTo(GeneralConfig.allowAudio);
+		audioSource.mute = !GeneralConfig.allowMusic;
+	}
+	
 	void Update () {
 		if (Input.GetButtonDown("Pause")) {
 			popupQuit.SetActive(!popupQuit.activeSelf);

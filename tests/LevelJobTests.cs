@@ -60,6 +60,10 @@ public class LevelJobTests {
 		Assert.True(Shown("PanelHud/BtnReleaseWave"));
 		Do("click BtnReleaseWave", "wait 30");
 		Assert.True(Shown("GUI/RewardDefeat"));
+		// Level2's second wave goes on leaking after the defence is gone: one defeat pays its XP once
+		Fresh("Level2", Played);
+		Do("wait 0.5", "click BtnReleaseWave", "wait 40", "click BtnReleaseWave", "wait 70");
+		Assert.Equal(10, Pref("xpPoints"));
 	}
 
 	[Fact]

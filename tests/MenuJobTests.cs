@@ -22,8 +22,9 @@ public class MenuJobTests {
 	[Fact]
 	public void OptionsToggleCreditsResetAndQuit () {
 		Fresh("MenuSplash", FirstPlay + " GemPoints=50");
-		Do("click MusicToggle");
+		Do("click MusicToggle", "click BtnPlay", "wait 1", "click BtnBack", "wait 0.2");
 		Assert.True(Shown("MusicToggle/Off"));
+		Assert.True(Program.Find("MenuSplash").GetComponent<AudioSource>().mute);
 		Do("click BtnCredits");
 		Assert.False(Shown("MainMenu"));
 		Do("click BtnDone", "click BtnResetData");
@@ -67,6 +68,10 @@ public class MenuJobTests {
 		Assert.Equal(2, Pref("SelectedTrapSlot_3"));
 		Do("uipress Slot1/Icon", "uirelease Slot1/Icon Slot4");
 		Assert.Equal(new[] { 2, 1 }, new[] { Pref("SelectedTrapSlot_0"), Pref("SelectedTrapSlot_3") });
+		Do("click TrapShop/BtnHelp");
+		Assert.True(Shown("TrapTip1"));
+		Do("click TrapShop/BtnGemShop", "wait 0.1");
+		Assert.True(Shown("GemShop"));
 	}
 
 	[Fact]
