@@ -24,8 +24,7 @@ public class Character : MonoBehaviour {
 		// Gets all the components that will be needed
 		anim=GetComponent<Animator>();
 		audioSource=GetComponent<AudioSource>();
-		// The result is discarded, so animationControl has to be assigned in the inspector.
-		animationControl.GetComponentInChildren<Animation>();
+		animationControl=GetComponentInChildren<Animation>();
 		navAgent=GetComponent<NavMeshAgent>();
 		myTransform=transform;
 		

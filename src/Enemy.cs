@@ -194,14 +194,14 @@ public class Enemy : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Assigns the desired velocity to the root position, which replaces the animation's root
+    /// Assigns the agent's next position to the root position, which replaces the animation's root
     /// motion.
     /// </summary>
     protected virtual void OnAnimatorMove()
     {
         // we implement this function to override the default root motion.
         // this allows us to modify the positional speed before it's applied.	
-            anim.rootPosition = navAgent.desiredVelocity;
+            anim.rootPosition = navAgent.nextPosition;
     }
 	
 	/// <summary>
@@ -302,8 +302,8 @@ public class Enemy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Returns true only when this hit kills the unit. The knockback from force is applied even
-	/// when damage is 0.
+	/// Returns true only when this hit kills the unit; a unit already dead takes no more damage.
+	/// The knockback from force is applied even when damage is 0, and to a dead unit.
 	/// </summary>
 	public bool ReceiveDamage(int damage, int force=0, Vector3 sourcePoint=default(Vector3),  bool absoluteDirection=false, bool isTrap=false, string sourceName="") {
 		
@@ -312,7 +312,7 @@ public class Enemy : MonoBehaviour {
 			throwableObj.PushObject(force, sourcePoint, absoluteDirection);
 		}
 		
-		if (damage!=0) {
+		if (damage!=0 && !dead) {
 			// The share is taken from health before the hit; for example 40 damage against 100 HP
 			// gives 0.4, which counts as a light hit.
 			float lifePercent=((float)damage/(float)currentHp);

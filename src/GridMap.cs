@@ -135,6 +135,9 @@ public class GridMap : MonoBehaviour
 	{
 		foreach( GameObject go in nodesCache )
 		{
+			if( go == null )
+				continue;
+
 			Vector3 pos = go.transform.position;
 			RaycastHit rH;
 			// Each node snaps to the first hit on layerToSetup within 10 units straight below. A
@@ -255,8 +258,10 @@ public class GridMap : MonoBehaviour
 				if( nearby == null )
 					continue;
 
-				gNode.nodesRelated.Add( nearby );
-				nearby.nodesRelated.Add ( gNode );
+				if( !gNode.nodesRelated.Contains( nearby ) )
+					gNode.nodesRelated.Add( nearby );
+				if( !nearby.nodesRelated.Contains( gNode ) )
+					nearby.nodesRelated.Add ( gNode );
 				Debug.Log(gNode.name + " hitou " + nearby.name + " --- " + con.transform.parent);
 			}
 		}
@@ -268,11 +273,11 @@ public class GridMap : MonoBehaviour
 	/// <param name="map">Map.</param>
 	public static void CreateGridNodes( GameObject nodeFab , GridMap map , float tileSpacing , float tileSize , GridNode.NodeType initialMask , int xCount , int yCount )
 	{
+		if( xCount <= 0 || yCount <= 0 ) return;
+
 		// Rotation is zeroed while the tiles are placed and restored at the end.
 		Vector3 mapRot = map.transform.eulerAngles;
 		map.transform.eulerAngles = new Vector3( 0f , 0f , 0f );
-
-		if( xCount <= 0 || yCount <= 0 ) return;
 
 		map.nodeSpacing = tileSpacing;
 		map.nodeSize = tileSize;

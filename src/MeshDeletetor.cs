@@ -32,6 +32,8 @@ public class MeshDeletetor : MonoBehaviour {
 		}
 		
 		foreach(Transform q in quads){
+			// A match inside one destroyed before is already gone.
+			if(q == null) continue;
 			DestroyImmediate(q.gameObject);
 		}
 		Debug.Log("Done");

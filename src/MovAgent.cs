@@ -56,9 +56,9 @@ public class MovAgent : MonoBehaviour {
                 onFinishMovementDelegate = null;
             }
         }
-        // With a stopping distance of 0, arrival needs remainingDistance to be exactly 0. With a
-        // positive stopping distance, being within 2 units is enough.
-        if( navAgent.pathStatus == NavMeshPathStatus.PathComplete && navAgent.remainingDistance == stopDistance && moving){
+        // Arrival is within the stopping distance. With a positive stopping distance, being within
+        // 2 units is also enough.
+        if( navAgent.pathStatus == NavMeshPathStatus.PathComplete && navAgent.remainingDistance <= stopDistance && moving){
             OnFinishMovement();				
 		}
         else if (navAgent.pathStatus == NavMeshPathStatus.PathComplete && navAgent.remainingDistance < 2f && stopDistance > 0 && moving)

@@ -160,14 +160,14 @@ public class Player : MonoBehaviour
 		int skill5Lvl2 = PlayerPrefs.GetInt(PrefsKeys.SkillLevel(CharController.heroSkill2Id, 5));
 		skill2.Init(skillId2, skillsXml, skill1Lvl2, skill2Lvl2, skill3Lvl2, skill4Lvl2, skill5Lvl2);
 
-		// If skill cooldowns come back as zero, the amplitude properties divide by zero and return
-		// NaN.
+		// A skill cooldown of zero keeps 1, since the amplitude properties would divide by zero and
+		// return NaN.
 		cdSkill1Total = 1f;
 		cdSkill2Total = 1f;
 
 
-		cdSkill1Total = skill1.GetCooldown();
-		cdSkill2Total = skill2.GetCooldown();
+		if(skill1.GetCooldown() > 0) cdSkill1Total = skill1.GetCooldown();
+		if(skill2.GetCooldown() > 0) cdSkill2Total = skill2.GetCooldown();
 	}
 
 	protected virtual void Update()
@@ -475,9 +475,7 @@ public class Player : MonoBehaviour
 		range = int.Parse((string) attributesValuesList[7]);
 		attackRadius = int.Parse((string) attributesValuesList[9]);
 
-		// Only this parse uses the current culture, so a comma decimal locale may read the value
-		// differently from armor and mana regen.
-		moveSpeed = float.Parse((string) attributesValuesList[8]);
+		moveSpeed = float.Parse((string) attributesValuesList[8], CultureInfo.InvariantCulture);
 		armor = float.Parse((string) attributesValuesList[10], CultureInfo.InvariantCulture);
 		manaRegenRate = float.Parse((string) attributesValuesList[13], CultureInfo.InvariantCulture);
 

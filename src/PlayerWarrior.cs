@@ -53,7 +53,7 @@ public class PlayerWarrior : Player
 				if(target == null) continue;
 				if(target.dead) continue;
 
-				// Each hit deals the rounded total built up, but afterwards only 3 is taken away.
+				// Each hit deals the rounded total built up, and afterwards that amount is taken away.
 				if(stackingDmg >= 3f) {
 					if(target.ReceiveDamage(Mathf.RoundToInt(stackingDmg)))
 					{
@@ -67,7 +67,7 @@ public class PlayerWarrior : Player
 			}
 
 			foreach (Enemy unit in deathList) if (enemyTargets.Contains(unit)) enemyTargets.Remove(unit);
-			if(stackingDmg >= 3f) stackingDmg -= 3f;
+			if(stackingDmg >= 3f) stackingDmg -= Mathf.RoundToInt(stackingDmg);
 		}
 
 		if(currentTarget != null && (!animatingSkill) && currentTarget.dead){
@@ -223,6 +223,7 @@ public class PlayerWarrior : Player
 		AnimateSkill2(true);
 		movAgent.NavAgentRotation = false;
 		onFrenzy = true;
+		frenzyKills = 0;
 		
 		// Invulnerability applies only when the skill's unique effect is exactly this string.
 		if(skill2.GetUniqueEffect() == "invulnerability"){

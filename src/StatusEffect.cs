@@ -4,6 +4,7 @@ public class StatusEffect : MonoBehaviour {
 	
 	public string type;
 	public int duration;
+    private int amounti;
     private float amountf;
 
     private float percent;
@@ -41,6 +42,7 @@ public class StatusEffect : MonoBehaviour {
 	public void Init(string t, int dur, int amti = 0, float amtf = 0){		
 		initialized = true;
 		type = t;
+        amounti = amti;
         amountf = amtf;
 		duration = dur;
 		// The countdown runs in seconds, starting from the whole-number duration.
@@ -91,9 +93,9 @@ public class StatusEffect : MonoBehaviour {
         else
         {
             if (apply)
-                enemy.MoveSpeed -= amountf;
+                enemy.MoveSpeed -= amounti;
             else
-                enemy.MoveSpeed += amountf;
+                enemy.MoveSpeed += amounti;
         }
     }
 }

@@ -53,8 +53,9 @@ public class Waypoint : MonoBehaviour {
     public void SetDestiny(MovAgent agent)
     {
         Enemy acs = agent.GetComponent<Enemy>();
-        // Skips enemies that are held in place or already have a target.
-        if (!acs.allowMove || acs.CurrentTarget != null){
+        // Skips enemies that are held in place or already have a target, and a point with no next
+        // point.
+        if (!acs.allowMove || acs.CurrentTarget != null || nextPoint.Count == 0){
             return;
         }
 

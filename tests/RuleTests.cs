@@ -61,7 +61,11 @@ public class RuleTests {
 	public void KillsInsideTheStreakWindowMakeAStreakThatClosesIntoItsAchievement () {
 		Fresh("Level3", FirstPlay);
 		Do("wait 0.5", "button ReleaseWave", "wait 3.5");
+		Enemy first = Enemies()[0];
 		Kill(1);
+		// A dead enemy hit again before it goes counts no second kill
+		Assert.False(first.ReceiveDamage(1000));
+		Assert.Equal(1, Pref("Achievement_enemyDeaths"));
 		Do("wait 3.1");
 		Assert.Equal(0, Pref("Achievement_killStreak"));
 		Kill(1);
@@ -72,6 +76,17 @@ public class RuleTests {
 		Do("wait 3.1");
 		Assert.False(Shown("KillStreak"));
 		Assert.Equal(2, Pref("Achievement_killStreak"));
+	}
+
+	[Fact]
+	public void TheFrenzyDealsItsDamagePerSecond () {
+		Fresh("Level3", FirstPlay + " Skill2Status_1=1 " + PrefsKeys.SkillLevel(2, 5) + "=3");
+		Do("wait 0.5", "button ReleaseWave", "wait 3.5");
+		Enemy goblin = Enemies()[0];
+		goblin.transform.position = Object.FindObjectOfType<PlayerWarrior>().transform.position + Vector3.right;
+		Do("wait 0.1", "button Skill2", "wait 0.5");
+		// Berserker's 100 a second for half a second, within a step's hit
+		Assert.InRange(60 * (1 - goblin.HealthPercent), 46, 54);
 	}
 
 	[Fact]

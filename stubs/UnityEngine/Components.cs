@@ -199,6 +199,8 @@ namespace UnityEngine {
 		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 		public float remainingDistance { get { return hasTarget ? Flat(target - transform.position).magnitude : 0; } }
 		public Vector3 velocity { get { return moved; } }
+		// The agent moves its object itself, so its simulated position is the object's
+		public Vector3 nextPosition { get { return transform.position; } }
 		public Vector3 desiredVelocity { get { return hasTarget && !stopped ? Flat(target - transform.position).normalized * speed : Vector3.zero; } }
 		public void Stop () { stopped = true; moved = Vector3.zero; }
 		public void Resume () { stopped = false; }
