@@ -462,6 +462,8 @@ public class GUIController : MonoBehaviour {
 
 	public void ShowHud() {
 		panel_Hud.gameObject.SetActive(true);
+		// The buy popup has closed (the HUD comes back only then), so it leaves the window stack.
+		activeWindows.Remove(popupAmount);
 	}
 	public void RemoveHud() {
 		panel_Hud.gameObject.SetActive(false);

@@ -249,13 +249,10 @@ public class GUIReward : MonoBehaviour {
 		float fillPercent = (float) (waveHandler.currentDefensePoints) / (float) (waveHandler.totalDefensePoints);
 		if (fillPercent >= 1) {
 			starsEarned = 3;
-			currentXp += 3 * rewardHandler.xpPerStar;
 		} else if (fillPercent >= 0.50f) {
 			starsEarned = 2;
-			currentXp += 2 * rewardHandler.xpPerStar;
 		} else {
 			starsEarned = 1;
-			currentXp += 1 * rewardHandler.xpPerStar;
 		}
 	}
 	

@@ -195,7 +195,7 @@ public class GameController : MonoBehaviour {
 			audioController.PlayAnnouncer("PlayerDeath", 0);
 			break;
 		case 2:		// ---> Rebirth
-			markerPlayer.SetActive(false);	
+			if(markerPlayer != null) markerPlayer.SetActive(false);	
 			break;
 		}
 	}

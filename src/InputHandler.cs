@@ -114,10 +114,10 @@ public class InputHandler : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Pointer handling runs in FixedUpdate, so a press that begins and ends between two physics
-	/// steps can be missed.
+	/// Pointer handling runs every frame, so a press that begins and ends between two physics steps
+	/// (a fast tap, or time slowed while a trap is placed) is still seen.
 	/// </summary>
-	void FixedUpdate () {
+	void LateUpdate () {
 		if (allowInput && !GameController.isPaused) {
 			if (Application.isMobilePlatform) {
 				HandleInputMobile();

@@ -36,7 +36,8 @@ public class ProgressionController : MonoBehaviour {
 		XMLHandler xmlHandler = new XMLHandler(xmlLevelsInfo);
 		levelsInfo = xmlHandler.GetAllLevelsInfoFromXml();
 
-		// A map level of 0, as on first launch, makes the index below -1 and throws.
+		// A map level of 0, as on first launch, is raised to the profile level (1 from the first
+		// play) by CheckColorMap before the index below.
 		currentMapLevel = PlayerPrefs.GetInt("SceneryLevelMap");
 		CheckMapPin();
 
@@ -60,7 +61,8 @@ public class ProgressionController : MonoBehaviour {
 			sprs_coloredLevels[i].color = c;
 		}
 
-		int currentProfileLevel = PlayerPrefs.GetInt("SceneryLevelProfile");
+		// A win of the last level sets the profile one past it; the map stops at its last level.
+		int currentProfileLevel = Mathf.Min(PlayerPrefs.GetInt("SceneryLevelProfile"), pins_Levels.Length);
 		// The profile level is ahead of the map, so a new level was reached: the map advances and
 		// the unlock animation plays.
 		if(currentProfileLevel > currentMapLevel){

@@ -232,7 +232,7 @@ public class TutorialLevel1 : MonoBehaviour
 				if(waitingAttack || waitingWaveRelease) // wait for minimap opening
 					return;
 			
-				if(tooltipIndex < guiTutorial.tooltipL1.Length)
+				if(tooltipIndex <= guiTutorial.tooltipL1.Length)
 				{
 					if(cameraMovement)
 						camAnim.PlayNextAnim();
@@ -367,10 +367,10 @@ public class TutorialLevel1 : MonoBehaviour
 			case 1:
 				if(waitingAttack)
 				{
+					waitingAttack = false;
 					// Advances only if the attack tooltip has not been clicked past.
 					if(tooltipIndex < 9) // show next tooltip if it was the last one
 						CallbackGUITutorial(null, 1);
-					waitingAttack = false;
 				}
 				break;
 			

@@ -86,6 +86,10 @@ public class LevelJobTests {
 		Do("uirelease BtnTrap1", "click BtnSellTrap", "press 4 0", "wait 0.1", "release", "wait 0.1");
 		Assert.Equal("45", Text("PanelHud/Gold"));
 		Assert.False(Shown("TrapGummyFloor(Clone)"));
+		// During a wave placing slows time, so the physics steps are far apart
+		Do("button ReleaseWave", "wait 1");
+		Place(2, 4, 0);
+		Assert.Equal("25", Text("PanelHud/Gold"));
 	}
 
 	// The bear trap bites (40 of 60 HP) and holds, the saw cuts (35), the spring throws into the pit, which kills and pays; the cannon blasts.
@@ -168,6 +172,9 @@ public class LevelJobTests {
 		Assert.False(Shown("GUI/RespawnWindow"));
 		Assert.Equal(1, Fill("HpBar"));
 		Assert.Equal(0, Pref("ItemAmount_3"));
+		// The popup bought from is closed: Pause on the defeat screen does not call it back
+		Do("key L", "wait 4.5", "button Pause");
+		Assert.False(Shown("GUI/PanelHud"));
 	}
 
 	[Fact]
@@ -214,7 +221,7 @@ public class LevelJobTests {
 		Assert.Equal("76", Text("RewardVictory/Gems"));
 		Assert.Equal(76, Pref("GemPoints"));
 		Assert.Equal("+1", Text("RewardVictory/LevelUp/Levels"));
-		Assert.Equal(new[] { 2, 40 }, new[] { Pref("CharLevel_1"), Pref("xpPoints") });
+		Assert.Equal(new[] { 2, 10 }, new[] { Pref("CharLevel_1"), Pref("xpPoints") });
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { Pref("TrapStatus_7"), Pref("TrapStatus_9"), Pref("TrapStatus_11") });
 		Assert.Equal(3, Program.Find("RewardVictory/Achievements").transform.childCount);
 		Assert.Equal(2, Pref("AchievementStatus_1"));
@@ -261,6 +268,8 @@ public class LevelJobTests {
 		Do("button ReleaseWave", "wait 3");
 		Assert.Contains("Tip_L1_8", Tips());
 		Assert.True(Shown("PanelHud/BtnAction"));
+		Do("button Attack", "wait 0.5");
+		Assert.Contains("Tip_L1_9", Tips());
 		Assert.False(Shown("PanelHud/BtnSkill1"));
 		FightWave();
 		Do("button ReleaseWave", "wait 0.5");

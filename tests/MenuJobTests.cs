@@ -50,6 +50,10 @@ public class MenuJobTests {
 		Assert.Equal("Goblin Pass", Text("LevelInfo/LevelName"));
 		Do("click LevelInfo/BtnPlay", "wait 0.2");
 		Assert.Equal("Level1", Engine.loadedScene);
+		// Level3, the last, won: the map opens on it
+		Fresh("MenuSplash", FirstPlay + " SceneryLevelProfile=4 SceneryLevelMap=3");
+		Do("click BtnPlay", "wait 1");
+		Assert.Equal("Twin Gates", Text("LevelInfo/LevelName"));
 	}
 
 	[Fact]

@@ -116,7 +116,7 @@ public class RuleTests {
 		Do("wait 4.5");
 		Assert.Equal(2, Pref("StarsOnLevel_1"));
 		Assert.Equal(2, Pref("CharLevel_1"));
-		Assert.Equal(30, Pref("xpPoints"));
+		Assert.Equal(10, Pref("xpPoints"));
 		Assert.Equal(new[] { 1, 2, 1 }, new[] { Pref("TrapStatus_7"), Pref("TrapStatus_9"), Pref("TrapStatus_11") });
 	}
 
