@@ -331,6 +331,7 @@ public class MenuController : MonoBehaviour {
             break;
 
             case EventTriggerType.LowGems: //Low Gems
+            tooltipsMain[4].SetActive(false);
             break;
 
             case EventTriggerType.LowGemsBanner: //Low Gems

@@ -145,7 +145,7 @@ public class XMLHandler {
 			//	Hijos del nodo
 			foreach(XmlNode child in achievementXML[i]) {
 				//	Atributos del sub nodo
-				ach.Add( child.Attributes[0].Value );			//	typeAtt
+				if(child.NodeType == XmlNodeType.Element) ach.Add( child.Attributes[0].Value );			//	typeAtt
 			}
 						
 			//	Lo integro a la lista general de achievements
@@ -490,7 +490,7 @@ public class XMLHandler {
 						//	Atributos de la base
 						if(child.Name == "set") {
 							trapInfoHeader.Add(child.Attributes[0].Value);			//	Cantidad de powerups por set		
-						} else {
+						} else if(child.Name == "upgrades") {
 							//	Apilo la base | no es validad en el chequeo de upgrades
 							treeAtt.Add (trapInfoHeader);
 						}
