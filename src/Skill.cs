@@ -76,9 +76,9 @@ public class Skill {
 		powerType = info [4];
 		damage = System.Convert.ToInt32(info[5]);
 		effectValue = System.Convert.ToInt32(info[6]);
-		effectPercent = (float) System.Convert.ToDouble(info[7]);
+		effectPercent = (float) System.Convert.ToDouble(info[7], System.Globalization.CultureInfo.InvariantCulture);
 		cooldown = System.Convert.ToInt32(info[8]);
-		duration = (float) System.Convert.ToDouble(info[9]);
+		duration = (float) System.Convert.ToDouble(info[9], System.Globalization.CultureInfo.InvariantCulture);
 		hPheal = System.Convert.ToInt32(info[10]);
 		mPcost = System.Convert.ToInt32(info[11]);
 		mPcostPerTime = System.Convert.ToInt32(info[12]);
@@ -135,7 +135,7 @@ public class Skill {
 				//	Tree 3 - Duracion
 				case "durationModifier":
 					Debug.Log(upgradesList[i][2+aux[i-1]]);
-					float time = (float) System.Convert.ToDouble( upgradesList[i][2+aux[i-1]] );	//	Tomo el valor de la mejora
+					float time = (float) System.Convert.ToDouble( upgradesList[i][2+aux[i-1]], System.Globalization.CultureInfo.InvariantCulture );	//	Tomo el valor de la mejora
 					this.duration = time;														//	Actualizo el atributo
 					break;
 
