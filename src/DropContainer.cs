@@ -67,7 +67,7 @@ public class DropContainer : MonoBehaviour
 	
 	public void OnSprRelease() {
 		// slot drop
-		DropContainer dc = UICamera.lastHit.collider.GetComponent<DropContainer>();
+		DropContainer dc = UICamera.lastHit.collider != null ? UICamera.lastHit.collider.GetComponent<DropContainer>() : null;
 		if(dc != null) {
 			// same slot
 			if(dc == this) {
@@ -82,7 +82,7 @@ public class DropContainer : MonoBehaviour
 		// icon drop
 		else {
 			// The hit may be another slot's icon, whose parent is that slot.
-			dc = UICamera.lastHit.collider.transform.parent.GetComponent<DropContainer>();
+			if(UICamera.lastHit.collider != null) dc = UICamera.lastHit.collider.transform.parent.GetComponent<DropContainer>();
 			// in a slot
 			if(dc != null) {
 				PlaceOnNewSlot(dc);

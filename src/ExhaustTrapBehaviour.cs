@@ -27,6 +27,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 
 
 	private bool wasADeath = false;
+	private int grabKills = 0;
 
 	void Awake()
 	{
@@ -124,8 +125,9 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 					currentEnemy.ReceiveDamage(0, airForce, -direction, true);
 				}
 
-				// Counts every held enemy, including any killed since being grabbed.
-				AchieveTrapKill(AProperties.goblinGrinder, enemiesInRange.Count);
+				// Counts the enemies the grab killed in this run.
+				AchieveTrapKill(AProperties.goblinGrinder, grabKills);
+				grabKills = 0;
 
 				// Must be emptied so the next run does not re-release the same enemies.
 				enemiesInRange.Clear();
@@ -222,12 +224,15 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				// move it outside the grid (-999)
 				enemyComponent.gameObject.transform.position = waitingRoom;
 				
-				// Survivors are kept for release at the end of the run. A kill only marks that the
-				// death blood effect should spawn.
+				// Survivors are kept for release at the end of the run. A kill is counted and marks
+				// that the death blood effect should spawn.
 				if(!enemyComponent.ReceiveDamage(damage, 0, Vector3.zero, false))
 					enemiesInRange.Add(enemyComponent);
 				else
+				{
 					wasADeath = true;
+					grabKills++;
+				}
 				
 				if(!fxBlood.isPlaying)
 					fxBlood.Play();

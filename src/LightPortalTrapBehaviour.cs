@@ -77,7 +77,7 @@ public class LightPortalTrapBehaviour : TrapBehaviour
 			
 			// make sure the enemy is flying over air
 			if(!a.isOnAir)
-				return;
+				continue;
 			
 			// trigger the FX
 			trapFx.GetComponent<ParticleSystem>().Play();
@@ -89,14 +89,14 @@ public class LightPortalTrapBehaviour : TrapBehaviour
 			a.gameObject.transform.position = lightPortalExitPlace;
 
 			a.KillUnit();
+			killCounter.Add(a);
 
 			// reward gold for the removed enemy
 			if(effectValue > 0)
 				game.goldAmount += Mathf.RoundToInt(effectValue);
 		}
 		
-		// Counts every enemy copied, including ones skipped as null, dead or immune.
-		AchieveTrapAction(AProperties.lightPortal, enemyCopy.Length);
+		AchieveTrapAction(AProperties.lightPortal, killCounter.Count);
 
 		foreach(Enemy a in killCounter)
 		{

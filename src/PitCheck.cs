@@ -28,11 +28,11 @@ public class PitCheck : MonoBehaviour {
 			
 			ThrowableObj f = unit.GetComponent<ThrowableObj>();
 			// The dictionary keeps a running kill count for each source trap.
-			intoTheAbyssObjs.Add(f.sourceObj);
 			if(intoTheAbyss.ContainsKey(f.sourceObj)){
 				intoTheAbyss[f.sourceObj]++;
 			}
 			else{
+				intoTheAbyssObjs.Add(f.sourceObj);
 				intoTheAbyss.Add(f.sourceObj, 1);
 			}
 			

@@ -196,6 +196,9 @@ public class TrapHandler : MonoBehaviour {
 	public void PreviewTrap (int trapIndex, bool isPressed) {
 		if (isPressed) {
 			selectedTrap = trapsChosen[trapIndex - 1];
+			if (selectedTrap == null) {
+				return;
+			}
 			TrapBehaviour selectedTrapBehaviour = selectedTrap.GetComponent<TrapBehaviour>();
 			if (selectedTrapBehaviour.Cost > game.goldAmount) {
 				selectedTrap = null;
@@ -239,6 +242,9 @@ public class TrapHandler : MonoBehaviour {
 	public void OnPressTrap (int trapIndex) {
 		if (selectedTrap == null) {
 			selectedTrap = trapsChosen[trapIndex - 1];
+			if (selectedTrap == null) {
+				return;
+			}
 			TrapBehaviour selectedTrapBehaviour = selectedTrap.GetComponent<TrapBehaviour>();
 			if (selectedTrapBehaviour.Cost > game.goldAmount) {
 				selectedTrap = null;
@@ -377,7 +383,7 @@ public class TrapHandler : MonoBehaviour {
 			removingTraps = true;
 			foreach (Collider col in activeTraps) {
 				if (col == null) {
-					return;
+					continue;
 				}
 				col.enabled = true;
 			}
@@ -389,7 +395,7 @@ public class TrapHandler : MonoBehaviour {
 			removingTraps = false;
 			foreach (Collider col in activeTraps) {
 				if (col == null) {
-					return;
+					continue;
 				}
 				col.enabled = false;
 			}

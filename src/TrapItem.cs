@@ -52,8 +52,7 @@ public class TrapItem : MonoBehaviour
         nameTrap = trapInfo[0][1];
         descriptionTrap = trapInfo[0][2];
         cost = System.Convert.ToInt32(trapInfo[0][5]);
-        // The cooldown is parsed as an integer here, while an upgrade parses it as a double.
-        cooldown = System.Convert.ToInt32(trapInfo[0][7]);
+        cooldown = (float)System.Convert.ToDouble(trapInfo[0][7]);
         duration = System.Convert.ToInt32(trapInfo[0][8]);
         damage = System.Convert.ToInt32(trapInfo[0][9]);
         gemCost = System.Convert.ToInt32(trapInfo[0][12]);
@@ -133,7 +132,7 @@ public class TrapItem : MonoBehaviour
 		}
         else
         {
-            if (trapStatus != 2) return;
+            if (trapStatus != 2 || UICamera.lastHit.collider == null) return;
 
 			// The drop target can be either the object that was hit or its parent.
 			DropContainer c = UICamera.lastHit.collider.GetComponent<DropContainer>();

@@ -86,6 +86,18 @@ public class LevelJobTests {
 		Do("uirelease BtnTrap1", "click BtnSellTrap", "press 4 0", "wait 0.1", "release", "wait 0.1");
 		Assert.Equal("45", Text("PanelHud/Gold"));
 		Assert.False(Shown("TrapGummyFloor(Clone)"));
+		// An empty slot takes a press as nothing; a decoy that has blown up keeps no trap from being sold
+		Fresh("Level1", Played + "SelectedTrapSlot_2=11 TrapStatus_11=2");
+		System.IO.TextWriter output = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		Do("wait 0.5", "click BtnNo", "button Trap4", "uipress BtnTrap4", "uirelease BtnTrap4");
+		System.Console.SetOut(output);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Place(3, -8, 0);
+		Place(2, 4, 0);
+		Do("button ReleaseWave", "wait 25", "click BtnSellTrap", "press 4 0", "wait 0.1", "release", "wait 0.1");
+		Assert.False(Shown("TrapGummyFloor(Clone)"));
 	}
 
 	// The bear trap bites (40 of 60 HP) and holds, the saw cuts (35), the spring throws into the pit, which kills and pays; the cannon blasts.
@@ -116,6 +128,23 @@ public class LevelJobTests {
 		Turn(-6, -0.5f);
 		Do("button ReleaseWave", "wait 9.5");
 		Assert.Equal(2, Bars().Count(f => Mathf.Abs(f - 10 / 60f) < 0.01f));
+		// The grinder grabs two goblins, who live through it (no grinder kill), and flings them side by side onto the spring: two falls
+		Fresh("Level1", Played + "SelectedTrapSlot_2=9 SelectedTrapSlot_3=5 TrapStatus_9=2 TrapStatus_5=2");
+		Do("wait 0.5", "click BtnNo", "axis 0 -1", "wait 1", "axis 0 0");
+		Place(4, -4.5f, -0.5f);
+		Turn(-4.5f, 2);
+		Place(3, 7, 0);
+		Turn(7, 3);
+		Do("button ReleaseWave", "wait 16");
+		Assert.Equal(new[] { 0, 3 }, new[] { Pref("Achievement_trapKills/goblinGrinder"), Pref("Achievement_intoTheAbyss/springFloor") });
+		// A goblin standing on the light portal does not keep it from swallowing the one the spring throws over it
+		Fresh("Level1", Played + "SelectedTrapSlot_0=9 SelectedTrapSlot_1=6 TrapStatus_9=2 TrapStatus_6=2 TrapLevel_9=2 TrapLevel_6=2");
+		Do("wait 0.5", "click BtnNo", "wait 1");
+		Place(1, -4, 0);
+		Turn(-2, 0);
+		Place(2, -2, 0);
+		Do("button ReleaseWave", "wait 8");
+		Assert.Equal(2, Pref("Achievement_trapAction/lightPortal"));
 	}
 
 	[Fact]
