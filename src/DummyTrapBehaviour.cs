@@ -54,6 +54,7 @@ public class DummyTrapBehaviour : TrapBehaviour
 		audioPlayer.PlayAudio(1, false);
 		
 		Collider[] currentDelEnemies = Physics.OverlapSphere(myTransform.position, effectValue);
+		int kills = 0;
 
 		foreach(Collider c in currentDelEnemies)
 		{
@@ -70,12 +71,13 @@ public class DummyTrapBehaviour : TrapBehaviour
 				if(enemy.IsImmuneToTrap(trapId))
 					continue;
 
-				enemy.ReceiveDamage(damage, 0, myTransform.position, false, false, string.Empty);
+				if(enemy.ReceiveDamage(damage, 0, myTransform.position, false, false, string.Empty))
+					kills++;
 			}
 		}
 		
 		//achieve game stat
-		AchieveTrapKill(AProperties.decoyDummy, currentDelEnemies.Length, string.Empty);
+		AchieveTrapKill(AProperties.decoyDummy, kills, string.Empty);
 		
 		GameObject obj = Instantiate(trapFx, base.transform.position, Quaternion.identity) as GameObject;
 		audioPlayer.transform.parent = obj.transform;

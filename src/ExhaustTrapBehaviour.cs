@@ -137,6 +137,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				// instantiate blood fx (only on death)
 				if(wasADeath)
 					Instantiate(fxBloodDeath, myTransform.position, myTransform.rotation);
+				wasADeath = false;
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public class ReturnTrapBehaviour : TrapBehaviour
 
 		// for each enemy in the range, teleport it to one of the spawn points
 
-		Enemy currentEnemy = new Enemy();
+		Enemy currentEnemy = null;
 
 		foreach(Enemy a in enemyCopy)
 		{
@@ -79,12 +79,13 @@ public class ReturnTrapBehaviour : TrapBehaviour
 
 			// Remembers the last enemy teleported in this activation, for the Gemini check.
 			currentEnemy = a;
+			killCounter.Add(a);
 		}
 
-		AchieveTrapAction(AProperties.returnVortex, enemyCopy.Length);
+		AchieveTrapAction(AProperties.returnVortex, killCounter.Count);
 
 		// check Gemini's House achievement
-		if(currentEnemy.Equals(lastEnemy))
+		if(currentEnemy != null && currentEnemy == lastEnemy)
 		{
 			AchieveGeminiHouse();
 		}
