@@ -52,7 +52,7 @@ public class TrapItem : MonoBehaviour
         nameTrap = trapInfo[0][1];
         descriptionTrap = trapInfo[0][2];
         cost = System.Convert.ToInt32(trapInfo[0][5]);
-        cooldown = (float)System.Convert.ToDouble(trapInfo[0][7]);
+        cooldown = (float)System.Convert.ToDouble(trapInfo[0][7], System.Globalization.CultureInfo.InvariantCulture);
         duration = System.Convert.ToInt32(trapInfo[0][8]);
         damage = System.Convert.ToInt32(trapInfo[0][9]);
         gemCost = System.Convert.ToInt32(trapInfo[0][12]);
@@ -114,7 +114,7 @@ public class TrapItem : MonoBehaviour
                     break;
 
                 case "cooldownModifier":
-                    float _cooldown = (float)System.Convert.ToDouble(upgradesList[i][4]);
+                    float _cooldown = (float)System.Convert.ToDouble(upgradesList[i][4], System.Globalization.CultureInfo.InvariantCulture);
                     cooldown = _cooldown;
                     break;
             }
