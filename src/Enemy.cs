@@ -559,7 +559,7 @@ public class Enemy : MonoBehaviour {
 		if (isOnAir) {
 			return;
 		}
-		int rand = (int) UnityEngine.Random.Range(0,100);
+		int rand = UnityEngine.Random.Range(0,100);
 		if (rand>=50) {
 			anim.SetBool("Hurt",doHurt);
 		}			
