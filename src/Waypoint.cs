@@ -26,9 +26,9 @@ public class Waypoint : MonoBehaviour {
     {
         if (other.tag == "Enemy")
         {
-            Enemy acs = other.gameObject.GetComponent<Enemy>();
+            Enemy enemy = other.gameObject.GetComponent<Enemy>();
 
-            if (acs.allowMove && acs.CurrentTarget == null)
+            if (enemy.allowMove && enemy.CurrentTarget == null)
             {
                 MovAgent agent = other.gameObject.GetComponent<MovAgent>();
 
@@ -52,16 +52,16 @@ public class Waypoint : MonoBehaviour {
 
     public void SetDestiny(MovAgent agent)
     {
-        Enemy acs = agent.GetComponent<Enemy>();
+        Enemy enemy = agent.GetComponent<Enemy>();
         // Skips enemies that are held in place or already have a target, and a point with no next
         // point.
-        if (!acs.allowMove || acs.CurrentTarget != null || nextPoint.Count == 0){
+        if (!enemy.allowMove || enemy.CurrentTarget != null || nextPoint.Count == 0){
             return;
         }
 
         Vector3 disp;
         int nextPointIndex = 0;
-        if ( !acs.dead ){
+        if ( !enemy.dead ){
             if (nextPoint.Count > 1){
                 // With int bounds, Random.Range excludes the maximum, so each index from 0 to
                 // Count-1 can be picked.
