@@ -83,13 +83,13 @@ public class WaveHandler : MonoBehaviour
 	
 	private void SetupSpawnPoints()
 	{
-		GameObject spawnPointsObj = GameObject.FindGameObjectWithTag("SpawnPoints") as GameObject;
+		GameObject spawnPointsObj = GameObject.FindGameObjectWithTag("SpawnPoints");
 		// find all Goal Points on our level
 		bool foundGoalPoints = true;
 		int goalPt = 0;
 		while(foundGoalPoints)
 		{
-			Transform gPoint = spawnPointsObj.transform.FindChild("GoalPoint"+(goalPt+1)) as Transform;
+			Transform gPoint = spawnPointsObj.transform.FindChild("GoalPoint"+(goalPt+1));
 			if(gPoint != null)
 			{
 				gPoint.GetComponent<TriggerArea>().Init(new TriggerArea.TriggerEventDelegate(this.OnEnterGoalPoint), "Enemy");
@@ -107,7 +107,7 @@ public class WaveHandler : MonoBehaviour
 		int spawnPt = 0;
 		while(foundSpawnPoints)
 		{
-			Transform sPoint = spawnPointsObj.transform.FindChild("SpawnPoint"+(spawnPt+1)) as Transform;
+			Transform sPoint = spawnPointsObj.transform.FindChild("SpawnPoint"+(spawnPt+1));
 			if(sPoint != null)
 			{
 				spawnPoints.Add(sPoint);
@@ -193,7 +193,7 @@ public class WaveHandler : MonoBehaviour
 		wavesCount++;
 		
 		if(onTriggerEvent != null)
-			onTriggerEvent(gameObject, 2);
+			onTriggerEvent(gameObject, EventTriggerCode.NEXT_WAVE);
 		
 		trapHandler.RemoveTraps();
 		
@@ -275,14 +275,14 @@ public class WaveHandler : MonoBehaviour
 		
 		for(int i=0; i<amount; i++)
 		{
-			GameObject obj = GetPooledEnemy(enemyId-1);
-			obj.SetActive(true);
-			Enemy enemy = obj.GetComponent<Enemy>() as Enemy;
+			GameObject enemyObj = GetPooledEnemy(enemyId-1);
+			enemyObj.SetActive(true);
+			Enemy enemy = enemyObj.GetComponent<Enemy>();
 			
 			enemy.GetComponent<NavMeshAgent>().enabled = false;
-			obj.transform.position = pos;
+			enemyObj.transform.position = pos;
 			enemy.GetComponent<NavMeshAgent>().enabled = true;
-			obj.GetComponent<Rigidbody>().isKinematic = true;
+			enemyObj.GetComponent<Rigidbody>().isKinematic = true;
 			
 			if (enemy.configured)
 			{
@@ -297,7 +297,7 @@ public class WaveHandler : MonoBehaviour
 			enemiesSpawned++;
 
 			if(onTriggerEvent != null)
-				onTriggerEvent(obj, 1);
+				onTriggerEvent(enemyObj, 1);
 			
 			yield return new WaitForSeconds(1f);
 		}
@@ -311,17 +311,17 @@ public class WaveHandler : MonoBehaviour
 				return pooledEnemies[enemyIndex][i];
 		}
 
-		GameObject obj = Instantiate(enemiesPrefabs[enemyIndex]) as GameObject;
-		obj.name = enemiesPrefabs[enemyIndex].name + obj.GetHashCode();
-		obj.transform.parent = enemiesParent;
-		pooledEnemies[enemyIndex].Add(obj);
-		minimap.markers.Add( obj.transform.FindChild("MiniMap_Circle") );
-		return obj;
+		GameObject enemyObj = Instantiate(enemiesPrefabs[enemyIndex]) as GameObject;
+		enemyObj.name = enemiesPrefabs[enemyIndex].name + enemyObj.GetHashCode();
+		enemyObj.transform.parent = enemiesParent;
+		pooledEnemies[enemyIndex].Add(enemyObj);
+		minimap.markers.Add( enemyObj.transform.FindChild("MiniMap_Circle") );
+		return enemyObj;
 	}
 	
 	private void OnEnterGoalPoint(Collider other, bool eventCode)
 	{
-		Enemy enemy = other.GetComponent<Enemy>() as Enemy;
+		Enemy enemy = other.GetComponent<Enemy>();
 		if (enemy != null)
 		{
 			game.OnUnitEvent(enemy, 2);
