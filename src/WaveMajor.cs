@@ -62,8 +62,7 @@ public class WaveMajor
 	public int WaveId
 	{
 		get{
-			int nextId = System.Convert.ToInt32(waveId);
-			return nextId;
+			return System.Convert.ToInt32(waveId);
 		}
 	}
 	
