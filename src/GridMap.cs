@@ -139,13 +139,13 @@ public class GridMap : MonoBehaviour
 				continue;
 
 			Vector3 pos = go.transform.position;
-			RaycastHit rH;
+			RaycastHit hit;
 			// Each node snaps to the first hit on layerToSetup within 10 units straight below. A
 			// node with nothing there is destroyed. Its entries in nodesCache and nodes then
 			// compare equal to null, so the null checks elsewhere skip it.
-			if (Physics.Raycast (pos, -Vector3.up, out rH, 10f , layerToSetup ))
+			if (Physics.Raycast (pos, -Vector3.up, out hit, 10f , layerToSetup ))
 			{
-				go.transform.position = rH.point;
+				go.transform.position = hit.point;
 			}
 			else
 			{
@@ -205,10 +205,10 @@ public class GridMap : MonoBehaviour
 		// node counts as in range.
 		if( playerTransform==null )
 		{
-			GameObject findObj = GameObject.FindGameObjectWithTag("Player");
-			if( findObj!=null )
+			GameObject playerObj = GameObject.FindGameObjectWithTag("Player");
+			if( playerObj!=null )
 			{
-				playerTransform = findObj.GetComponent<Transform>();
+				playerTransform = playerObj.GetComponent<Transform>();
 			}
 			else
 			{
@@ -218,9 +218,9 @@ public class GridMap : MonoBehaviour
 
 		// Only height is compared. Example: with the player at y 3, a node at y 3.5 gives 0.5 and
 		// is in range. A node at y 4.2 gives 1.2 and is out of range.
-		float findDis = Mathf.Abs(nodeTrans.position.y - playerTransform.position.y);
+		float heightDiff = Mathf.Abs(nodeTrans.position.y - playerTransform.position.y);
 
-		if( findDis<=trapDeployRange )
+		if( heightDiff<=trapDeployRange )
 		{
 			return true;
 		}
@@ -291,7 +291,7 @@ public class GridMap : MonoBehaviour
 				clearNodes.Add( t.gameObject );
 		}
 
-		clearNodes.ForEach ( (GameObject go) => {DestroyImmediate( go as GameObject ); } );
+		clearNodes.ForEach ( (GameObject go) => {DestroyImmediate( go ); } );
 
 		map.nodesXCount = xCount;
 		map.nodesYCount = yCount;
@@ -309,19 +309,19 @@ public class GridMap : MonoBehaviour
 		{
 			for( int x = 0; x < xCount; x++ )
 			{
-				GameObject nodesFab = Instantiate( nodeFab ) as GameObject;
+				GameObject nodeObj = Instantiate( nodeFab ) as GameObject;
 
-				nodesFab.name = "node" + countId.ToString();
+				nodeObj.name = "node" + countId.ToString();
 
-				nodesFab.layer = map.nodesLay;
+				nodeObj.layer = map.nodesLay;
 
-				nodesFab.transform.parent = map.transform;
+				nodeObj.transform.parent = map.transform;
 				// The index is y * xCount + x, the same layout LinkNodes reads. Example: with
 				// xCount 4, x 1 and y 2, the node is node9 at local (spacing, 0, 2 * spacing).
-				nodesFab.transform.localPosition = new Vector3( x * scaleOffsetX , 0f  , y * scaleOffsetZ );
-				nodesFab.transform.localScale = new Vector3( map.nodeSize , map.nodeSize , map.nodeSize );
+				nodeObj.transform.localPosition = new Vector3( x * scaleOffsetX , 0f  , y * scaleOffsetZ );
+				nodeObj.transform.localScale = new Vector3( map.nodeSize , map.nodeSize , map.nodeSize );
 
-				GridNode gNode = nodesFab.GetComponent<GridNode>();
+				GridNode gNode = nodeObj.GetComponent<GridNode>();
 
 				gNode.idx = countId;
 
@@ -329,7 +329,7 @@ public class GridMap : MonoBehaviour
 				gNode.trapSize = map.gridType;
 				gNode.nodeType = initialMask;
 
-				map.nodesCache[countId] = nodesFab;
+				map.nodesCache[countId] = nodeObj;
 
 				countId++;
 			}
