@@ -26,14 +26,14 @@ public class PitCheck : MonoBehaviour {
 			Enemy unit = other.GetComponent<Enemy>();
 			unit.KillUnit();
 			
-			ThrowableObj f = unit.GetComponent<ThrowableObj>();
+			ThrowableObj throwable = unit.GetComponent<ThrowableObj>();
 			// The dictionary keeps a running kill count for each source trap.
-			if(intoTheAbyss.ContainsKey(f.sourceObj)){
-				intoTheAbyss[f.sourceObj]++;
+			if(intoTheAbyss.ContainsKey(throwable.sourceObj)){
+				intoTheAbyss[throwable.sourceObj]++;
 			}
 			else{
-				intoTheAbyssObjs.Add(f.sourceObj);
-				intoTheAbyss.Add(f.sourceObj, 1);
+				intoTheAbyssObjs.Add(throwable.sourceObj);
+				intoTheAbyss.Add(throwable.sourceObj, 1);
 			}
 			
 			// Each new fall restarts the 0.5 second window, so a burst of falls is reported
@@ -44,14 +44,14 @@ public class PitCheck : MonoBehaviour {
 	}
 	
 	void CheckAchievements(){
-		foreach(TrapBehaviour to in intoTheAbyssObjs){
+		foreach(TrapBehaviour trap in intoTheAbyssObjs){
 			int  count = 0;
-			count = intoTheAbyss[to];
+			count = intoTheAbyss[trap];
 			
-			List<string> l = new List<string>();
-			l.Add(AProperties.intoTheAbyss);
-			l.Add(to.trapType);
-			GameController.achievements.UpdateAchievements(l, count);
+			List<string> keys = new List<string>();
+			keys.Add(AProperties.intoTheAbyss);
+			keys.Add(trap.trapType);
+			GameController.achievements.UpdateAchievements(keys, count);
 		}
 		// Cleared after reporting so that the next batch starts from zero.
 		intoTheAbyss.Clear();
