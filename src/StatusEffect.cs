@@ -7,11 +7,11 @@ public class StatusEffect : MonoBehaviour {
     private int amounti;
     private float amountf;
 
-    private float percent;
+    private float speedTaken;
 
 	private bool initialized;
 
-	private float _con;
+	private float timeLeft;
 
     public Enemy enemy = null;
     public Player player = null;
@@ -31,24 +31,24 @@ public class StatusEffect : MonoBehaviour {
         // A duration of -1 means the effect lasts until it is cancelled.
         if (duration != -1)
         {
-            _con = _con - Time.deltaTime;
-            if (_con <= 0)
+            timeLeft = timeLeft - Time.deltaTime;
+            if (timeLeft <= 0)
             {
                 CancelEffect();
             }
         }
 	}
 	
-	public void Init(string t, int dur, int amti = 0, float amtf = 0){		
+	public void Init(string effectType, int dur, int amti = 0, float amtf = 0){		
 		initialized = true;
-		type = t;
+		type = effectType;
         amounti = amti;
         amountf = amtf;
 		duration = dur;
 		// The countdown runs in seconds, starting from the whole-number duration.
-		_con = duration;
+		timeLeft = duration;
 		
-		switch (t){
+		switch (effectType){
 		case "slow":
 
             // Only enemies are slowed. On a player, the effect simply runs out.
@@ -84,11 +84,11 @@ public class StatusEffect : MonoBehaviour {
             {
                 // Saves the amount taken away so the same amount is added back. For example, speed
                 // 4 with amount 0.25 takes away 1.
-                percent = enemy.MoveSpeed * amountf;
-                enemy.MoveSpeed -= percent;
+                speedTaken = enemy.MoveSpeed * amountf;
+                enemy.MoveSpeed -= speedTaken;
             }
             else
-                enemy.MoveSpeed += percent;
+                enemy.MoveSpeed += speedTaken;
         }
         else
         {
