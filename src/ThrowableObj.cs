@@ -65,9 +65,9 @@ public class ThrowableObj : MonoBehaviour {
 			dir = sourcePoint * force;
 		}
 		else{
-			Vector3 wallDir = myTransform.position - sourcePoint;
-			float distance = wallDir.magnitude;
-			dir = wallDir / distance;
+			Vector3 awayDir = myTransform.position - sourcePoint;
+			float distance = awayDir.magnitude;
+			dir = awayDir / distance;
 			dir *= force;
 		}
 		
