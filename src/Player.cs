@@ -321,8 +321,8 @@ public class Player : MonoBehaviour
 		Collider[] hitColliders = Physics.OverlapSphere(spherePos, radius);
 		foreach(Collider hitCol in hitColliders){
 			if(hitCol == null) continue;
-			Enemy component = hitCol.GetComponent<Enemy>();
-			if(component != null) enemyList.Add(component);		
+			Enemy enemy = hitCol.GetComponent<Enemy>();
+			if(enemy != null) enemyList.Add(enemy);		
 		}
 
 		return enemyList;
