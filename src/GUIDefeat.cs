@@ -156,12 +156,12 @@ public class GUIDefeat : MonoBehaviour
 	}
 
 	private void ShowItem() {
-		GameObject plGO = Instantiate(itemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		plGO.transform.parent = itemParent;
-		plGO.transform.localScale = Vector3.one;
-		plGO.transform.localPosition = Vector3.zero;
+		GameObject itemGO = Instantiate(itemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		itemGO.transform.parent = itemParent;
+		itemGO.transform.localScale = Vector3.one;
+		itemGO.transform.localPosition = Vector3.zero;
 
-		StoreItem item = plGO.GetComponent<StoreItem>();
+		StoreItem item = itemGO.GetComponent<StoreItem>();
 		// Throws if the consumables list is empty.
 		int i = Random.Range(0, consumableInfo.Count);
 		item.Init(null, consumableInfo[i]);
@@ -185,14 +185,14 @@ public class GUIDefeat : MonoBehaviour
 			if(acCount >= 0) {
 				// Spawned far off-screen, then placed inside the grid, which positions it on
 				// Reposition.
-				GameObject plGO = Instantiate(achievementBlockPrefab, new Vector3(0, 5000, 0), Quaternion.identity) as GameObject;
-				plGO.transform.parent = achievementsGrid.transform;
-				plGO.transform.localPosition = Vector3.zero;
-				plGO.transform.localScale = Vector3.one;
+				GameObject blockGO = Instantiate(achievementBlockPrefab, new Vector3(0, 5000, 0), Quaternion.identity) as GameObject;
+				blockGO.transform.parent = achievementsGrid.transform;
+				blockGO.transform.localPosition = Vector3.zero;
+				blockGO.transform.localScale = Vector3.one;
 
-				RewardAchievementBlock ac = plGO.GetComponent<RewardAchievementBlock>();
+				RewardAchievementBlock block = blockGO.GetComponent<RewardAchievementBlock>();
 				gemsEarned += rewardHandler.gemsPerAchievement;
-				ac.Init(rewardHandler.gemsPerAchievement, achievements[acCount].Title);
+				block.Init(rewardHandler.gemsPerAchievement, achievements[acCount].Title);
 			}
 		}
 		achievementsGrid.Reposition();
