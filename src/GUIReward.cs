@@ -142,7 +142,7 @@ public class GUIReward : MonoBehaviour {
 		} else {
 			// A replay with no new stars still pays 10% of the star gems for the saved best. For
 			// example, 20 gems per star with 3 saved stars gives 6.
-			int gemsRec = Mathf.RoundToInt((float)rewardHandler.gemsPerStar * (float)maxStarsOnLevel * 0.1f);
+			int gemsRec = Mathf.RoundToInt((float)rewardHandler.gemsPerStar * maxStarsOnLevel * 0.1f);
 			Debug.Log (gemsRec);
 			gemsEarned += gemsRec;
 		}
@@ -246,7 +246,7 @@ public class GUIReward : MonoBehaviour {
 		// The share of defense points left decides the stars: full gives 3, at least half gives 2,
 		// anything else gives 1. If totalDefensePoints is zero this division gives infinity or
 		// NaN.
-		float fillPercent = (float) (waveHandler.currentDefensePoints) / (float) (waveHandler.totalDefensePoints);
+		float fillPercent = (float) (waveHandler.currentDefensePoints) / waveHandler.totalDefensePoints;
 		if (fillPercent >= 1) {
 			starsEarned = 3;
 		} else if (fillPercent >= 0.50f) {
