@@ -13,13 +13,13 @@ public class TutorialLevel2 : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		//	GUI
-		guiTutorial = GameObject.FindGameObjectWithTag("GuiController").GetComponent<GUITutorial>() as GUITutorial;
+		guiTutorial = GameObject.FindGameObjectWithTag("GuiController").GetComponent<GUITutorial>();
 		guiController = guiTutorial.GetComponent<GUIController>();
 
 		//	GameController	
 		GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
 		if(gameController != null) {
-			game = gameController.GetComponent<GameController> () as GameController;
+			game = gameController.GetComponent<GameController> ();
 			// This assignment replaces any callback GameController already had, so this tutorial
 			// becomes its only listener.
 			game.onTriggerEvent = new GameController.EventTriggerCallback(CallbackGameController);
