@@ -91,11 +91,11 @@ public class GameController : MonoBehaviour {
 	public void SpawnPlayer () {
 		// Sets the pose again after Instantiate so the hero also takes the spawn point's rotation,
 		// not just its position.
-		GameObject 		obj 		= Instantiate(playerFab, spawnPointPlayer.position, Quaternion.identity) as GameObject;
-		obj.transform.position = spawnPointPlayer.position;
-		obj.transform.rotation = spawnPointPlayer.rotation;
+		GameObject 		playerObj 		= Instantiate(playerFab, spawnPointPlayer.position, Quaternion.identity) as GameObject;
+		playerObj.transform.position = spawnPointPlayer.position;
+		playerObj.transform.rotation = spawnPointPlayer.rotation;
 			
-		player						= obj.GetComponent<Player>();
+		player						= playerObj.GetComponent<Player>();
 		player.Init(xmlSkills, xmlHeroes);
 		camMove.Follow(player.transform);
 	}
@@ -215,9 +215,9 @@ public class GameController : MonoBehaviour {
 		if(killStreak > highestKillStreak){
 			highestKillStreak = killStreak;
 		}
-		List<string> list = new List<string>();
-		list.Add(AProperties.killStreak);
-		achievements.UpdateAchievements(list, killStreak);
+		List<string> achievementKeys = new List<string>();
+		achievementKeys.Add(AProperties.killStreak);
+		achievements.UpdateAchievements(achievementKeys, killStreak);
 		// Reset after reporting, so achievements see the full streak length before it is cleared.
 		killStreak			= 0;
 	}
