@@ -70,7 +70,7 @@ public class GUIController : MonoBehaviour {
 	public Transform	panel_Floating;
 
 	private GameController		game;
-	private CharacterHealth	charPlayer;
+	private CharacterHealth	playerHealth;
 	private CameraDrag 			camDrag;
 	private ConsumableHandler	consumableHandler;
 	private TrapHandler			trapHandler;
@@ -168,12 +168,12 @@ public class GUIController : MonoBehaviour {
 
 		// The player health component is fetched lazily on the first step and the bars only update
 		// from the next step on.
-		if(charPlayer) {
-			fill_HpBar.fillAmount = charPlayer.HealthPercent;
-			fill_MpBar.fillAmount = charPlayer.ManaPercent;
+		if(playerHealth) {
+			fill_HpBar.fillAmount = playerHealth.HealthPercent;
+			fill_MpBar.fillAmount = playerHealth.ManaPercent;
 		}
 		else {
-			charPlayer = game.player.GetComponent<CharacterHealth>();
+			playerHealth = game.player.GetComponent<CharacterHealth>();
 		}
 
 		// An empty stack shows "BUY" instead of 0.
