@@ -83,13 +83,13 @@ public class GUITutorial : MonoBehaviour {
 	// Callback from Player Script
 	public void CallbackPlayer (GameObject obj, int eventCode) {
 		switch (eventCode) {
-		case 1:
+		case (int) FxTrigger.FxCode.Attack:
 
 			break;
-		case 2:
+		case (int) FxTrigger.FxCode.AttackCollide:
 
 			break;
-		case 3:
+		case (int) FxTrigger.FxCode.Attacked:
 			// The "> 0" check keeps the low-health tip from showing at death. Event 6 shows the
 			// death tip instead.
 			if (player.HealthPercent <= GameController._lowLifeThreshold && player.HealthPercent > 0) {
@@ -100,7 +100,7 @@ public class GUITutorial : MonoBehaviour {
 				}
 			}
 			break;
-		case 4:
+		case (int) FxTrigger.FxCode.Skill1:
 			if (player.ManaPercent <= GameController._lowManaThreshold) {
 				if (PlayerPrefs.GetInt ("CompletedEvent3") == 0) {
 					ShowTooltipEvent (EventTriggerType.LowMp);
@@ -109,7 +109,7 @@ public class GUITutorial : MonoBehaviour {
 				}
 			}
 			break;
-		case 5:
+		case (int) FxTrigger.FxCode.Skill2:
 			if (player.ManaPercent <= GameController._lowManaThreshold) {
 				if (PlayerPrefs.GetInt ("CompletedEvent3") == 0) {
 					ShowTooltipEvent (EventTriggerType.LowMp);
@@ -118,7 +118,7 @@ public class GUITutorial : MonoBehaviour {
 				}
 			}
 			break;
-		case 6:
+		case (int) FxTrigger.FxCode.Death:
 			ShowTooltipEvent (EventTriggerType.Death);
 			break;
 		}
