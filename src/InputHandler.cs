@@ -155,8 +155,8 @@ public class InputHandler : MonoBehaviour {
 	void OnClickNode (GameObject tileGo) {
 	}
 	
-	void OnHoverNode (Collider tileGo) {
-		GridNode node = tileGo.GetComponent<GridNode>();
+	void OnHoverNode (Collider tileCollider) {
+		GridNode node = tileCollider.GetComponent<GridNode>();
 		trapHandler.OnHoverNode(node);
 	}
 	
