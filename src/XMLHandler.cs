@@ -106,16 +106,16 @@ public class XMLHandler {
 			
 			if(allUnlockablesXML[i].Attributes["id"].Value == levelId) {
 				
-				foreach(XmlNode unlockables in allUnlockablesXML[i].ChildNodes) {
+				foreach(XmlNode unlockable in allUnlockablesXML[i].ChildNodes) {
 					//	Unlockable por nivel
-					if(unlockables.Name == "unlockable") {
-						List<string> aux = new List<string>();
+					if(unlockable.Name == "unlockable") {
+						List<string> pair = new List<string>();
 						// Each unlockable becomes a pair made of its first two attributes, in XML
 						// order.
-						aux.Add(unlockables.Attributes[0].Value);
-						aux.Add(unlockables.Attributes[1].Value);
+						pair.Add(unlockable.Attributes[0].Value);
+						pair.Add(unlockable.Attributes[1].Value);
 						
-						allUnlockables.Add(aux);
+						allUnlockables.Add(pair);
 					}
 				}
 				
@@ -460,7 +460,7 @@ public class XMLHandler {
 	}
 		
 	//	Upgrades trampa seleccionada, retorna lista con todas las ramas (son 3 árboles)
-	public List<List<string>> GetSkillsUpgradesFromXML(string trapId) {
+	public List<List<string>> GetSkillsUpgradesFromXML(string skillId) {
 		
 		//	XML data
 		XmlDocument reader = new XmlDocument();
@@ -475,11 +475,11 @@ public class XMLHandler {
 		for(int i=0; i<xmlNode.Count; i++) {
 			
 			//	La trampa que busco
-			if(xmlNode[i].Attributes["id"].Value == trapId) {
+			if(xmlNode[i].Attributes["id"].Value == skillId) {
 				
 				//	Registro la info del header: id, nombre y set de powerups
 				trapInfoHeader = new List<string>();
-				trapInfoHeader.Add(trapId);				// con este me obtengo toda la info (solo necesito el id)
+				trapInfoHeader.Add(skillId);				// con este me obtengo toda la info (solo necesito el id)
 				trapInfoHeader.Add(xmlNode[i].Attributes["name"].Value);
 				
 				if(xmlNode[i].HasChildNodes) {
