@@ -107,12 +107,12 @@ public class TrapShopController : ShopController
     {
 		for (int i=0; i<trapsInfo.Count; i++)
         {
-            GameObject obj = Instantiate(trapItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-            obj.transform.parent = trapGrid.transform;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
+            GameObject trapObj = Instantiate(trapItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            trapObj.transform.parent = trapGrid.transform;
+            trapObj.transform.localScale = Vector3.one;
+            trapObj.transform.localPosition = Vector3.zero;
 
-            TrapItem trap = obj.GetComponent<TrapItem>();
+            TrapItem trap = trapObj.GetComponent<TrapItem>();
             trap.Init(new TrapItem.TrapEventDelegate(OnTrapItemEvent), trapsInfo[i]);
             traps.Add(trap);
         }
@@ -145,7 +145,7 @@ public class TrapShopController : ShopController
     //-------------------------------------------------------
     public void OnClickGemShop()
     {
-        OnShopEvent(shopId, 3);
+        OnShopEvent(shopId, (int)ShopEvents.GEM);
     }
 
     //-------------------------------------------------------
@@ -185,14 +185,14 @@ public class TrapShopController : ShopController
     //-------------------------------------------------------
     public void OnClickReset()
     {
-        int spentSp = 0;
+        int refundStars = 0;
         // The refund is the sum of the prices paid so far. For example, at level 2 it is
         // upgradePrices[0] + upgradePrices[1].
         for (int i = 0; i < selectedTrap.currentLevel; i++)
         {
-            spentSp += upgradePrices[i];
+            refundStars += upgradePrices[i];
         }
-        spentStars -= spentSp;
+        spentStars -= refundStars;
         PlayerPrefs.SetInt("SpentStarPoints", spentStars);
 
         selectedTrap.currentLevel = 0;
