@@ -127,9 +127,9 @@ public class SkillShopController : ShopController
     }
 
     //-------------------------------------------------------
-    private void OnClickSkill(int skillId)
+    private void OnClickSkill(int skillNum)
     {
-        selectedSkillNum = skillId;
+        selectedSkillNum = skillNum;
         // The marker is moved to a fixed point, which takes it away from every node.
         markerSelectedNode.transform.position = new Vector3(0, 5, 0);
         RefreshSkillInfo();
