@@ -157,7 +157,7 @@ public class MenuController : MonoBehaviour {
                     }
     		break;
 
-            case 3: OnClickGemShop();
+            case (int)ShopEvents.GEM: OnClickGemShop();
             break;
 		}
 	}
