@@ -52,7 +52,7 @@ public class AudioController : MonoBehaviour {
 
 	public void PlayAudio (string action) {
 		// An unknown action name plays nothing.
-		if (!(bool)audioGeneral || audioGeneral.mute) {
+		if (!audioGeneral || audioGeneral.mute) {
 			return;
 		}
 		switch (action) {
@@ -75,7 +75,7 @@ public class AudioController : MonoBehaviour {
 	/// amount is the streak length for "Killstreak"; past the last clip the last one is played.
 	/// </summary>
 	public void PlayAnnouncer (string action, int amount) {
-		if (!(bool)audioGeneral || audioGeneral.mute) {
+		if (!audioGeneral || audioGeneral.mute) {
 			return;
 		}
 		switch (action) {

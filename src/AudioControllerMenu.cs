@@ -44,7 +44,7 @@ public class AudioControllerMenu : MonoBehaviour {
 	public void PlayAudio (string action) {
 		// Returns quietly when the source is destroyed or sound is off. An unknown action name
 		// plays nothing.
-		if (!(bool)audioGeneral || !GeneralConfig.allowAudio) {
+		if (!audioGeneral || !GeneralConfig.allowAudio) {
 			return;
 		}
 		switch (action) {
