@@ -15,14 +15,14 @@ public class DropContainer : MonoBehaviour
 	/// Returns null without changes when the trap is already in any slot; otherwise returns the
 	/// trap it replaced, possibly null.
 	/// </summary>
-	public TrapItem InsertTrap(TrapItem it) {
+	public TrapItem InsertTrap(TrapItem trap) {
 		//already chose?
 		for(int i = 0; i < trapShop.trapsChosen.Length; i++)
-			if(it.id == trapShop.trapsChosen[i]) return null; 
+			if(trap.id == trapShop.trapsChosen[i]) return null; 
 		
 		// swap
 		TrapItem lastTrap = trapItem;
-		trapItem = it;
+		trapItem = trap;
 
 		// icon
 		spr_TrapIcon.spriteName = "Icon_Trap" + trapItem.id.ToString() + "_Up";
