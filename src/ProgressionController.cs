@@ -84,12 +84,12 @@ public class ProgressionController : MonoBehaviour {
 
 		// The banner slides to its local origin after the color fade starts; the pin marker
 		// returns when it finishes.
-		TweenPosition tween2 = pins_Levels[levelId-1].banner.gameObject.AddComponent<TweenPosition>();
-		tween2.from = pins_Levels[levelId-1].banner.localPosition;
-		tween2.to = Vector3.zero;
-		tween2.duration = 0.2f;
-		tween2.delay = 0.5f;
-		tween2.AddOnFinished(new EventDelegate.Callback(OnFinishAnimation));
+		TweenPosition bannerTween = pins_Levels[levelId-1].banner.gameObject.AddComponent<TweenPosition>();
+		bannerTween.from = pins_Levels[levelId-1].banner.localPosition;
+		bannerTween.to = Vector3.zero;
+		bannerTween.duration = 0.2f;
+		bannerTween.delay = 0.5f;
+		bannerTween.AddOnFinished(new EventDelegate.Callback(OnFinishAnimation));
 
         pins_Levels[levelId-1].myCollider.enabled = true;
 	}
