@@ -11,7 +11,7 @@ public class SectionMajor : MonoBehaviour
     public delegate void SectionMajorDelegate(SectionMajor section, int eventCode);
 
 	//-------------------------------------------------------
-	public void Init(SectionMajorDelegate callback, SectionMinor.SectionMinorDelegate callback2) 
+	public void Init(SectionMajorDelegate callback, SectionMinor.SectionMinorDelegate minorCallback) 
 	{
 		onSectionEvent = callback;
 		// The minor sections are found with GetComponentsInChildren, which skips inactive objects
@@ -21,7 +21,7 @@ public class SectionMajor : MonoBehaviour
 		sectionsMinor = GetComponentsInChildren<SectionMinor>();
 		for (int i=0; i<sectionsMinor.Length; i++)
 		{
-			sectionsMinor[i].Init(callback2);
+			sectionsMinor[i].Init(minorCallback);
 		}
 		tableSectionMinor.gameObject.SetActive(false);
 		
