@@ -23,7 +23,7 @@ public class PrizeController : MonoBehaviour {
 	public float timeToTurnOff; //Time that the PrizeScreen will be active after the reward has been revealed.
 
 
-	private float conTimer;
+	private float closeTimer;
 	private bool open = false;
 	private GameObject lastPrize;
 
@@ -114,8 +114,8 @@ public class PrizeController : MonoBehaviour {
 	/// </summary>
 	void Update(){
 		if(open){
-			conTimer -= Time.deltaTime;
-			if(conTimer <= 0){
+			closeTimer -= Time.deltaTime;
+			if(closeTimer <= 0){
 				open = false;
 				Deactivate();
 			}
@@ -129,7 +129,7 @@ public class PrizeController : MonoBehaviour {
 		open = true;
 		buttonClaim.SetActive(false);
 		lastPrize = RandomizePrize();
-		conTimer = timeToTurnOff;
+		closeTimer = timeToTurnOff;
 
 		sprChestOpen.SetActive(true);
 		sprChestClosed.SetActive(false);
