@@ -101,7 +101,7 @@ public class TrapBehaviour : MonoBehaviour
 		damage = int.Parse(nodeData[9]);
 		effectValue = float.Parse(nodeData[10], info);
 
-		int upgradeLevel= PlayerPrefs.GetInt(PrefsKeys.TrapLevel(trapId.ToString()));
+		int upgradeLevel= PlayerPrefs.GetInt(PrefsKeys.TrapLevel(trapId));
 		// Upgrades are applied before the collider is sized, so an upgraded trigger range takes
 		// effect.
 		UpdateUpgrade(upgradesList, upgradeLevel);
@@ -228,7 +228,7 @@ public class TrapBehaviour : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEvent(Collider other, bool eventCode)
 	{
-		bool TRIGGER_STAY = true;
+		bool TRIGGER_ENTER = true;
 		
 		// get enemy component
 		Enemy enemyComponent = other.GetComponent<Enemy>();
@@ -251,7 +251,7 @@ public class TrapBehaviour : MonoBehaviour
 		}
 		
 		// if the trigger collider was entered
-		else if (eventCode == TRIGGER_STAY)
+		else if (eventCode == TRIGGER_ENTER)
 		{
 			// add the enemy to the list of enemies in range
 			enemyList.Add(enemyComponent);
