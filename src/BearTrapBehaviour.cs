@@ -34,7 +34,7 @@ public class BearTrapBehaviour : TrapBehaviour
 		if(enemyList.Count > 0)
 		{
 			//we check the object just in case some enemy died character might be missing from list
-			Enemy enemy = enemyList[0] as Enemy;
+			Enemy enemy = enemyList[0];
 			
 			if(enemy == null)
 				yield break;
