@@ -26,8 +26,8 @@ public class DummyTrapBehaviour : TrapBehaviour
 	protected override void OnSetupXml()
 	{
 		//Get character health
-		CharacterHealth pk = GetComponent<CharacterHealth>();
-		pk.Init(new CharacterHealth.CharEventDelegate(OnAttackedBy), duration, 0, 0f);
+		CharacterHealth charHealth = GetComponent<CharacterHealth>();
+		charHealth.Init(new CharacterHealth.CharEventDelegate(OnAttackedBy), duration, 0, 0f);
 	}
 	
 	void Update()
@@ -60,7 +60,7 @@ public class DummyTrapBehaviour : TrapBehaviour
 		{
 			if(c.gameObject.tag == "Enemy")
 			{
-				Enemy enemy = c.gameObject.GetComponent<Enemy>() as Enemy;
+				Enemy enemy = c.gameObject.GetComponent<Enemy>();
 				
 				if(enemy == null)
 					continue;
@@ -79,8 +79,8 @@ public class DummyTrapBehaviour : TrapBehaviour
 		//achieve game stat
 		AchieveTrapKill(AProperties.decoyDummy, kills, string.Empty);
 		
-		GameObject obj = Instantiate(trapFx, base.transform.position, Quaternion.identity) as GameObject;
-		audioPlayer.transform.parent = obj.transform;
+		GameObject fx = Instantiate(trapFx, base.transform.position, Quaternion.identity) as GameObject;
+		audioPlayer.transform.parent = fx.transform;
 		
 		RemoveTrap();
 	}
@@ -93,7 +93,7 @@ public class DummyTrapBehaviour : TrapBehaviour
 		{
 			if(c.gameObject.tag == "Enemy")
 			{
-				Enemy enemy = c.gameObject.GetComponent<Enemy>() as Enemy;
+				Enemy enemy = c.gameObject.GetComponent<Enemy>();
 
 				if(enemy == null)
 					continue;
