@@ -18,11 +18,11 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 	private float airDuration = 0;
 	private bool isWorking = false;
 	private float stackingDmg = 0;
-	private ArrayList enemiesInRange = new ArrayList();
+	private ArrayList heldEnemies = new ArrayList();
 
 	private ExhaustFxTrigger fx;
 
-	private bool breaking;
+	private bool braking;
 	private Vector3 waitingRoom = new Vector3(-999, -999, -999);
 
 
@@ -74,13 +74,13 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 			Invoke("TurnOn", .5f);
 		}
 
-		if(breaking)
+		if(braking)
 		{
 			// Slows the spin back toward 0.02 at 1 unit per second, e.g. from 1 to 0.02 takes
 			// about one second.
 			animationControl["Trigger"].speed = Mathf.MoveTowards(animationControl["Trigger"].speed, .02f, Time.deltaTime);
 			if(animationControl["Trigger"].speed <= .02f)
-				breaking = false;
+				braking = false;
 		}
 	}
 
@@ -108,11 +108,11 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 			{
 				fx.StopFx();
 
-				breaking = true;
+				braking = true;
 				isWorking = false;
 
 				// push away enemies
-				foreach(Enemy currentEnemy in enemiesInRange)
+				foreach(Enemy currentEnemy in heldEnemies)
 				{
 					if(currentEnemy == null)
 						continue;
@@ -130,7 +130,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				grabKills = 0;
 
 				// Must be emptied so the next run does not re-release the same enemies.
-				enemiesInRange.Clear();
+				heldEnemies.Clear();
 				airDuration = 0;
 				fxBlood.Stop();
 
@@ -172,7 +172,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 			if(a.IsImmuneToTrap(trapId))
 				continue;	
 			
-			if(enemiesInRange.Contains(a))
+			if(heldEnemies.Contains(a))
 				continue;
 			
 			if(a.ReceiveDamage(0, airForce, direction, true))
@@ -190,7 +190,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 	/// </summary>
 	public void OnTriggerEvent2(Collider other, bool eventCode)
 	{
-		bool TRIGGER_STAY = true;
+		bool TRIGGER_ENTER = true;
 		
 		// get enemy component
 		Enemy enemyComponent = other.GetComponent<Enemy>();
@@ -208,7 +208,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 		}
 		
 		// if the trigger collider was entered
-		else if (eventCode == TRIGGER_STAY)
+		else if (eventCode == TRIGGER_ENTER)
 		{
 			// add the enemy to the list of enemies in range
 			
@@ -228,7 +228,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				// Survivors are kept for release at the end of the run. A kill is counted and marks
 				// that the death blood effect should spawn.
 				if(!enemyComponent.ReceiveDamage(damage, 0, Vector3.zero, false))
-					enemiesInRange.Add(enemyComponent);
+					heldEnemies.Add(enemyComponent);
 				else
 				{
 					wasADeath = true;
