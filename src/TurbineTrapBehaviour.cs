@@ -10,7 +10,7 @@ public class TurbineTrapBehaviour : TrapBehaviour
 
 	private TurbineFxTrigger fx;
 	private Vector3 direction;
-	private bool breaking;
+	private bool braking;
 
 	void Awake()
 	{
@@ -49,12 +49,12 @@ public class TurbineTrapBehaviour : TrapBehaviour
 		}
 
 		// break the animation speed
-		if(breaking)
+		if(braking)
 		{
 			// Slows by 5 per second, e.g. from 20 down to 1 in about 3.8 seconds.
 			animationControl["Idle"].speed = Mathf.MoveTowards(animationControl["Idle"].speed, 1, 5 * Time.deltaTime);
 			if(animationControl["Idle"].speed <= 1)
-				breaking = false;
+				braking = false;
 		}
 	}
 
@@ -101,6 +101,6 @@ public class TurbineTrapBehaviour : TrapBehaviour
 			enemyList.Remove(a);
 		}
 
-		breaking = true;
+		braking = true;
 	}
 }
