@@ -43,7 +43,7 @@ public class ReturnTrapBehaviour : TrapBehaviour
 
 	public void ReturnTrap()
 	{
-		ArrayList killCounter = new ArrayList();
+		ArrayList teleported = new ArrayList();
 
 		// copy the enemyList to an array
 		Enemy[] enemyCopy = new Enemy[enemyList.Count];
@@ -79,10 +79,10 @@ public class ReturnTrapBehaviour : TrapBehaviour
 
 			// Remembers the last enemy teleported in this activation, for the Gemini check.
 			currentEnemy = a;
-			killCounter.Add(a);
+			teleported.Add(a);
 		}
 
-		AchieveTrapAction(AProperties.returnVortex, killCounter.Count);
+		AchieveTrapAction(AProperties.returnVortex, teleported.Count);
 
 		// check Gemini's House achievement
 		if(currentEnemy != null && currentEnemy == lastEnemy)
@@ -93,7 +93,7 @@ public class ReturnTrapBehaviour : TrapBehaviour
 		// update the reference to the last enemy
 		lastEnemy = currentEnemy;
 
-		foreach(Enemy a in killCounter)
+		foreach(Enemy a in teleported)
 		{
 			enemyList.Remove(a);
 		}
