@@ -4,7 +4,7 @@ public class CannonTrapBehaviour : TrapBehaviour
 {
 	public AudioPlayer audioPlayer;
 
-	private Vector3 rockPos;
+	private Vector3 ballPos;
 	private CannonBall ball;
 	
 	public float ballSpeed = 20f;
@@ -25,7 +25,7 @@ public class CannonTrapBehaviour : TrapBehaviour
 		{}
 
 		ball = GetComponentInChildren<CannonBall>();
-		rockPos = ball.transform.localPosition;
+		ballPos = ball.transform.localPosition;
 		ball.Init(trapId, damage, ballSpeed, Vector3.Distance(startPoint, trapHit.point), effectValue);		
 		ball.callback = new CannonBall.OnExplodeEvent(this.AchieveCannonKill);
 		ball.callbackForCyclop = new CannonBall.OnExplodeEvent(this.AchieveForCyclopKill);
