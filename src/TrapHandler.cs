@@ -271,7 +271,7 @@ public class TrapHandler : MonoBehaviour {
 	}
 	
 	void SpawnTrapPreview (GameObject trapToSpawn) {
-		GameObject trapGO = (GameObject)Instantiate(trapToSpawn);
+		GameObject trapGO = Instantiate(trapToSpawn);
 		draggingPreview = trapGO.transform;
 		// Parked far below the map until a node is hovered, so it stays out of sight.
 		draggingPreview.position = new Vector3(0, -500, 0);
@@ -409,8 +409,8 @@ public class TrapHandler : MonoBehaviour {
 		if (playerTransform == null) {
 			playerTransform = game.player.transform;
 		}
-		float xDif = Mathf.Abs(nodeTrans.position.y - playerTransform.position.y);
-		if (xDif <= trapDeployRange) {
+		float yDif = Mathf.Abs(nodeTrans.position.y - playerTransform.position.y);
+		if (yDif <= trapDeployRange) {
 			return true;
 		}
 		return false;
