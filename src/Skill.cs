@@ -96,18 +96,18 @@ public class Skill {
 	public void UpdateUpgrade(List<List<string>> upgradesList, int upgradeTree1, int upgradeTree2, int upgradeTree3, int upgradeTree4, int upgradeTree5) {
 
 		//	Acomodo la lista de ramas mejoradas
-		List<int> aux = new List<int>();
-		aux.Add(upgradeTree1);
-		aux.Add(upgradeTree2);
-		aux.Add(upgradeTree3);
-		aux.Add(upgradeTree4);
-		aux.Add(upgradeTree5);
+		List<int> branchTiers = new List<int>();
+		branchTiers.Add(upgradeTree1);
+		branchTiers.Add(upgradeTree2);
+		branchTiers.Add(upgradeTree3);
+		branchTiers.Add(upgradeTree4);
+		branchTiers.Add(upgradeTree5);
 
 		
-		// The loop starts at 1 because row 0 is the header. Branch i reads the tier at aux[i-1].
+		// The loop starts at 1 because row 0 is the header. Branch i reads the tier at branchTiers[i-1].
 		for(int i=1; i<upgradesList.Count; i++) {							//	Recorro la lista de mejoras
 
-			if(aux[i-1] > 0) {												//	Pregunto si la rama esta mejorada
+			if(branchTiers[i-1] > 0) {												//	Pregunto si la rama esta mejorada
 			
 				// Branch rows are name, effect, description, then level values, so [1] is the
 				// effect name.
@@ -117,25 +117,25 @@ public class Skill {
 				case "mpCostModifier":
 					// Tier n reads index 2+n. Tier 1 reads [3], the first level value, and tier 2
 					// reads [4].
-					int mpCost = System.Convert.ToInt32( upgradesList[i][2+aux[i-1]] );		//	Tomo el valor de la mejora
+					int mpCost = System.Convert.ToInt32( upgradesList[i][2+branchTiers[i-1]] );		//	Tomo el valor de la mejora
 					this.mPcost = mpCost;													//	Actualizo el atributo
 					break;
 
 				case "rangeModifier":
-					int value = System.Convert.ToInt32( upgradesList[i][2+aux[i-1]] );		//	Tomo el valor de la mejora
+					int value = System.Convert.ToInt32( upgradesList[i][2+branchTiers[i-1]] );		//	Tomo el valor de la mejora
 					this.range = value;														//	Actualizo el atributo	
 					break;
 
 				//	Tree 2 - Damage
 				case "damageModifier":
-					int dmg = System.Convert.ToInt32( upgradesList[i][2+aux[i-1]] );		//	Tomo el valor de la mejora
+					int dmg = System.Convert.ToInt32( upgradesList[i][2+branchTiers[i-1]] );		//	Tomo el valor de la mejora
 					this.damage = dmg;														//	Actualizo el atributo
 					break;
 
 				//	Tree 3 - Duracion
 				case "durationModifier":
-					Debug.Log(upgradesList[i][2+aux[i-1]]);
-					float time = (float) System.Convert.ToDouble( upgradesList[i][2+aux[i-1]], System.Globalization.CultureInfo.InvariantCulture );	//	Tomo el valor de la mejora
+					Debug.Log(upgradesList[i][2+branchTiers[i-1]]);
+					float time = (float) System.Convert.ToDouble( upgradesList[i][2+branchTiers[i-1]], System.Globalization.CultureInfo.InvariantCulture );	//	Tomo el valor de la mejora
 					this.duration = time;														//	Actualizo el atributo
 					break;
 
