@@ -39,11 +39,10 @@ public class CharController : MonoBehaviour {
 	}
 	
 	public void InitXml() {
-		// This local hides the static heroId. The static field is set from the XML's index 0
-		// further down.
-		int heroId 	= PlayerPrefs.GetInt ("SelectedHero");
+		// The static heroId is set from the XML's index 0 further down.
+		int selectedHeroId 	= PlayerPrefs.GetInt ("SelectedHero");
 		XMLHandler xml = new XMLHandler (xmlChars);
-		heroAttributesArray = xml.GetUnitAttributesFromXml (heroId.ToString(), "hero");
+		heroAttributesArray = xml.GetUnitAttributesFromXml (selectedHeroId.ToString(), "hero");
 		CharController.heroId			= Convert.ToInt32 (heroAttributesArray[0]);
 		CharController.heroName 		= Convert.ToString (heroAttributesArray[1]);
 		CharController.heroDescription 	= Convert.ToString (heroAttributesArray[2]);
@@ -55,10 +54,10 @@ public class CharController : MonoBehaviour {
 	/// <summary>
 	/// Only 1 and 2 are valid. Any other number logs a message and returns an empty string.
 	/// </summary>
-	public static string SkillIdByNum (int num) {
-		if (num == 1) {
+	public static string SkillIdByNum (int skillNum) {
+		if (skillNum == 1) {
 			return heroSkill1Id.ToString();
-		} else if (num == 2) {
+		} else if (skillNum == 2) {
 			return heroSkill2Id.ToString();
 		} else {
 			Debug.Log ("WrongSkillNum");
