@@ -11,13 +11,13 @@ public class BlinkFx : MonoBehaviour
 	/// <summary>
 	/// Half the PingPong period; StartBlink overwrites it with its duration argument.
 	/// </summary>
-	private float d = 0.5f;
+	private float blinkDuration = 0.5f;
 	
 	void Update ()
 	{
 		if(constBlink == true){
-			// Lerp goes from 0 to 1 and back every 2*d seconds, e.g. every 1 s when d is 0.5.
-			float lerp = Mathf.PingPong(Time.time, d) / d;
+			// Lerp goes from 0 to 1 and back every 2*blinkDuration seconds, e.g. every 1 s when blinkDuration is 0.5.
+			float lerp = Mathf.PingPong(Time.time, blinkDuration) / blinkDuration;
 			Color targetColor = Color.Lerp(startColor, hitColor, lerp);
 			objToBlink.GetComponent<Renderer>().material.SetColor("_BlinkColor", targetColor);
 		}
@@ -25,11 +25,11 @@ public class BlinkFx : MonoBehaviour
 
 	public void StartBlink(bool blinkOnce, float duration = 0.1f)
 	{
-		d = duration;
+		blinkDuration = duration;
 
 		if(blinkOnce == true){
 			objToBlink.GetComponent<Renderer>().material.SetColor("_BlinkColor", hitColor);
-			Invoke("StopBlink", d);
+			Invoke("StopBlink", blinkDuration);
 		}else{
 			constBlink = true;
 		}
