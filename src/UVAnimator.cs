@@ -45,14 +45,14 @@ public class UVAnimator:MonoBehaviour
 	{
 		float x = 1.0f / this.size.x;
 		float y = 1.0f / this.size.y;
-		int num = 0;
+		int frame = 0;
 
 		// Row-major order from the bottom-left: with a 4 by 2 sheet, frame 5 sits at offset (0.25,
 		// 0.5).
-		for (int i = 0; (float)i < this.size.y; i++) {
-			for (int j = 0; (float)j < this.size.x; j++) {
-				this.texCoord[num] = new Vector2(x * (float)j, y * (float)i);
-				num++;
+		for (int i = 0; i < this.size.y; i++) {
+			for (int j = 0; j < this.size.x; j++) {
+				this.texCoord[frame] = new Vector2(x * j, y * i);
+				frame++;
 			}
 		}
 	}
