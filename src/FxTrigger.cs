@@ -42,12 +42,12 @@ public class FxTrigger : MonoBehaviour {
 	public void OnChargeExit() {
 		if(chargeFx != null) {
 			Transform shield = chargeFx.transform.FindChild("EnergyFx/EnergyShield");
-			AlphaEffect ae1 = shield.gameObject.AddComponent<AlphaEffect>();
-			ae1.FadeOut(0.5f, 0, 1.8f);
+			AlphaEffect shieldFade = shield.gameObject.AddComponent<AlphaEffect>();
+			shieldFade.FadeOut(0.5f, 0, 1.8f);
 			
 			Transform force = chargeFx.transform.FindChild("EnergyFx/EnergyForce");
-			AlphaEffect ae2 = force.gameObject.AddComponent<AlphaEffect>();
-			ae2.FadeOut(0.5f, 0, 1.8f);
+			AlphaEffect forceFade = force.gameObject.AddComponent<AlphaEffect>();
+			forceFade.FadeOut(0.5f, 0, 1.8f);
 		
 			Transform dusts = chargeFx.transform.FindChild("DustTrails");
 			dusts.GetComponent<ParticleSystem>().Stop();
@@ -73,8 +73,8 @@ public class FxTrigger : MonoBehaviour {
 				frenzyFx.transform.localRotation = Quaternion.identity;
 			}
 			Transform force = frenzyFx.transform.FindChild("EnergyForce");
-			AlphaEffect ae2 = force.gameObject.AddComponent<AlphaEffect>();
-			ae2.FadeIn(0.0f, 0.6f, 1.8f);
+			AlphaEffect forceFade = force.gameObject.AddComponent<AlphaEffect>();
+			forceFade.FadeIn(0.0f, 0.6f, 1.8f);
 
 			canFrenzy = false;
 			// The frenzy ends on its own after frenzyTime seconds; nothing else needs to call
@@ -86,8 +86,8 @@ public class FxTrigger : MonoBehaviour {
 	public void OnFrenzyExit() {
 		if(frenzyFx != null) {			
 			Transform force = frenzyFx.transform.FindChild("EnergyForce");
-			AlphaEffect ae2 = force.gameObject.AddComponent<AlphaEffect>();
-			ae2.FadeOut(0.6f, 0f, 1.8f);
+			AlphaEffect forceFade = force.gameObject.AddComponent<AlphaEffect>();
+			forceFade.FadeOut(0.6f, 0f, 1.8f);
 			
 			Transform dusts = frenzyFx.transform.FindChild("DustTrails");
 			dusts.GetComponent<ParticleSystem>().Stop();
