@@ -32,7 +32,7 @@ public class TriggerArea : MonoBehaviour {
 	}
 	
 	public void ChangeRadius(float _radius){
-		// The radius only changes if this object's collider is a SphereCollider.
+		// This object's collider must be a SphereCollider; any other leaves sc null and throws.
 		SphereCollider sc = GetComponent<Collider>() as SphereCollider;
 		sc.radius = _radius;
 	}
