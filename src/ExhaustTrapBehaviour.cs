@@ -26,7 +26,6 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 	private Vector3 waitingRoom = new Vector3(-999, -999, -999);
 
 
-	private bool wasADeath = false;
 	private int grabKills = 0;
 
 	void Awake()
@@ -127,7 +126,6 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 
 				// Counts the enemies the grab killed in this run.
 				AchieveTrapKill(AProperties.goblinGrinder, grabKills);
-				grabKills = 0;
 
 				// Must be emptied so the next run does not re-release the same enemies.
 				heldEnemies.Clear();
@@ -135,9 +133,9 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				fxBlood.Stop();
 
 				// instantiate blood fx (only on death)
-				if(wasADeath)
+				if(grabKills > 0)
 					Instantiate(fxBloodDeath, myTransform.position, myTransform.rotation);
-				wasADeath = false;
+				grabKills = 0;
 			}
 		}
 	}
@@ -230,10 +228,7 @@ public class ExhaustTrapBehaviour : TrapBehaviour
 				if(!enemyComponent.ReceiveDamage(damage, 0, Vector3.zero, false))
 					heldEnemies.Add(enemyComponent);
 				else
-				{
-					wasADeath = true;
 					grabKills++;
-				}
 				
 				if(!fxBlood.isPlaying)
 					fxBlood.Play();
